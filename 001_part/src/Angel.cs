@@ -16,7 +16,7 @@ public class Angel : MonoBehaviour
     }
     public GameObject box;
     public GameObject image;
-    public UISpriteAnimation animBody;
+    public UISpriteAnimationCustom animBody;
 	public UISprite handLeft;
 	public UISprite handRight;
 	private bool isMove = false;

@@ -168,6 +168,7 @@ public class Defines
 	// Scenes
 	public enum Scenes
 	{
+		none,
 		SceneManager,
 		SceneTitle,
 		SceneLobby,

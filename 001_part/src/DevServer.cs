@@ -219,6 +219,15 @@ public class DevServer  {
 		}
 	}
 	
+	public static void giftItem(string itemname, string userid){
+		giftUserID = userid;
+		if( isDev ){
+			SendReqComplete("GIFTGOLDTO");
+		} else {
+			LormevexServer.instance.giftItem( itemname, userid );
+		}
+	}
+	
 	public static void buyItems(string[] items){
 		if( isDev ){
 			// The dev path marks the purchase as successful before listeners see "BUYITEMS", so
@@ -372,6 +381,7 @@ public class DevServer  {
 			if( lormevex.GAME_DATA.getLifeTick() <= 0 ) {
 				lormevex.GAME_DATA.life = 3;
 				lormevex.GAME_DATA.lifeTime = 30;
+				lormevex.GAME_DATA.lifeTimeRefreshDate = System.DateTime.Now;
 			}
 		} else if( onLogin){
 			LormevexServer.instance.checkLifeTick();

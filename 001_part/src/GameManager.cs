@@ -1659,7 +1659,7 @@ public class GameManager : MonoBehaviour {
 				Debug.Log("Game onLineComplete");
 			CloseLoading();
 		        switch (request) {
-		            case LineManager.LineRequest.Login:
+		            case LineManager.LineRequest.LOGIN_CHECK:
 		                // If a login gives another member than the one in this session, the game
 		                // is resumed (to reset timeScale and volume) and the player is sent to the
 		                // title.
@@ -1668,7 +1668,7 @@ public class GameManager : MonoBehaviour {
 		                    GoTitle();
 		                }
 		                break;
-		            case LineManager.LineRequest.Purchase:
+		            case LineManager.LineRequest.PURCHASE:
                     // After a store purchase the gold is read again from the server so the gold
                     // check for rebirth sees it.
                     OpenLoading(false);
@@ -1684,7 +1684,7 @@ public class GameManager : MonoBehaviour {
 			CloseLoading();
 	        switch (request)
 	        {
-	            case LineManager.LineRequest.Purchase:
+	            case LineManager.LineRequest.PURCHASE:
 	                SceneManager.Instance.messagePopup.OpenPopup(MessagePopup.PopupType.Confirm, msg);
 	                break;
 	        }

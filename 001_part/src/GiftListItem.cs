@@ -81,5 +81,6 @@ public class GiftListItem : MonoBehaviour
 	
 	private void SendGift()
 	{
+		DevServer.giftItem("GOLD", userID);
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class LoadingAnimation : MonoBehaviour {
-	public UISpriteAnimation spriteAnimation;
+	public UISpriteAnimationCustom spriteAnimation;
 	public UISprite sprite;
 
 	public UIAtlas atlas1;

@@ -1638,7 +1638,7 @@ public class LobbyManager : MonoBehaviour
 
         switch(request)
         {
-            case LineManager.LineRequest.GETLINEMEMBERNUMBER:
+            case LineManager.LineRequest.LOGIN_CHECK:
                 {
                     // If the platform reports a different member than the one logged in, the lobby
                     // returns to the title so the new account logs in.
@@ -1657,7 +1657,7 @@ public class LobbyManager : MonoBehaviour
                     DevServer.refreshGold();
                 }
                 break;
-            case LineManager.LineRequest.PURCHASE_GOLD:
+            case LineManager.LineRequest.WAITFORSECOND:
                 {
                     this.buttonWall.Enable(true);
                     OpenLoading(false);

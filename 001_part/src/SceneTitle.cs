@@ -183,11 +183,11 @@ public class SceneTitle : MonoBehaviour, IScene {
 	{
 		switch (request)
 		{
-		case LineManager.LineRequest.login:
+		case LineManager.LineRequest.LOGIN_CHECK:
 			AutoLogin();
 			break;
 		
-		case LineManager.LineRequest.relogin:
+		case LineManager.LineRequest.REMAPPING:
 			SetEnableButton(false);
 			AutoLogin();
 			break;

@@ -110,7 +110,7 @@ public class HSPCallback
                         errorCode = 1000113;
                         break;
                 }
-                LineManager.instance.onError(errorCode);
+                LineManager.instance.onError(errorCode, LineManager.LineRequest.PURCHASE);
             }
         }
     }

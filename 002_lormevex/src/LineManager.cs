@@ -326,7 +326,7 @@ public class LineManager : MonoBehaviour
         }
     }
 
-    public void onError(int errorCode)
+    public void onError(int errorCode, LineRequest request = LineRequest.HSPERROR)
     {
         log("onError : " + errorCode);
 
@@ -361,7 +361,7 @@ public class LineManager : MonoBehaviour
         if (onLineReqError != null)
         {
             log("onError : " + errorCode + "   msg : " + s);
-            onLineReqError(LineRequest.HSPERROR, errorCode, s);
+            onLineReqError(request, errorCode, s);
         }
         else
         {

@@ -136,7 +136,24 @@ public class LormevexServer : MonoBehaviour {
 
 	public void giftItem(string itemName, string target_uid)
 	{
+		string url = "GIFTGOLDTO";
 
+		ToS_GIFTGOLDTO sendData = new ToS_GIFTGOLDTO();
+		sendData.cmd = sendData.GetType().Name;
+		sendData.userId = this.userID;
+		sendData.lang = this.localLang;
+		sendData.accessToken = this.accesstoken;
+		sendData.friendId = target_uid;
+		sendData.giftItem = itemName;
+
+		this.connecter.request(url, gameServerURL, sendData, giftItemComplete, target_uid);
+	}
+
+	private void giftItemComplete(string cmd, object data)
+	{
+		ToC_GIFTGOLDTO v = (ToC_GIFTGOLDTO)data;
+		checkChangedData(cmd, v);
+		serverComplete(cmd);
 	}
 
 	public void serverCheck()
@@ -721,6 +738,15 @@ public class LormevexServer : MonoBehaviour {
 
 	public void unregister()
 	{
+		string url = "REMOVEDATA";
+
+		ToS_REMOVEDATA sendData = new ToS_REMOVEDATA();
+		sendData.cmd = sendData.GetType().Name;
+		sendData.userId = this.userID;
+		sendData.lang = this.localLang;
+		sendData.accessToken = this.accesstoken;
+
+		this.connecter.request(url, gameServerURL, sendData, unregisterComplete);
 	}
 
 	private void unregisterComplete(string cmd, object data)

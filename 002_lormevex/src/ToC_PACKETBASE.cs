@@ -108,6 +108,13 @@ public class ToS_REMOVEDATA : ToS_PACKETBASE
 {	
 }
 
+//Gift gold to a friend
+public class ToS_GIFTGOLDTO : ToS_PACKETBASE
+{
+	public string friendId;
+	public string giftItem;
+}
+
 public class ToS_BUYITEMS : ToS_PACKETBASE
 {
 	//customInvenID.customItemID.Price|......

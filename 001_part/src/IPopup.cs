@@ -1,0 +1,7 @@
+/// <summary>
+/// A lobby popup as LobbyManager's popup table shows and hides it.
+/// </summary>
+public interface IPopup
+{
+	void SetVisible(bool visible);
+}

@@ -1,0 +1,13 @@
+// Stand-in for NGUI: UIWidget, the base of every drawn UI element (colour, depth, pivot).
+using UnityEngine;
+
+public abstract class UIWidget : MonoBehaviour
+{
+	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+
+	public Color color = Color.white;
+	public int depth;
+	public Pivot pivot = Pivot.Center;
+
+	public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
+}

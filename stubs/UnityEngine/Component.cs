@@ -1,0 +1,68 @@
+// Stand-in for Unity's engine: Component, Behaviour and MonoBehaviour (coroutines, Invoke).
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken, started;
+
+        public GameObject gameObject => go;
+        public Transform transform => go?.transform;
+        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string t) => go.tag == t;
+
+        public Animation animation => go.GetComponent<Animation>();
+        public Renderer renderer => go.GetComponent<Renderer>();
+        public Collider collider => go.GetComponent<Collider>();
+        public Camera camera => go.GetComponent<Camera>();
+        public AudioSource audio => go.GetComponent<AudioSource>();
+        public ParticleSystem particleSystem => go.GetComponent<ParticleSystem>();
+
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type type) => go.GetComponent(type);
+        public Component GetComponent(string type) => go.GetComponent(type);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public Component[] GetComponents(Type type) => go.GetComponents(type);
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+        public void SendMessage(string methodName) => go.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
+        public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
+        public void BroadcastMessage(string methodName, object value) => go.BroadcastMessage(methodName, value);
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isActiveAndEnabled => enabled && go != null && go.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Host.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
+        }
+        public void StopAllCoroutines() => Host.StopCoroutines(this);
+
+        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
+        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.owner == this && i.method == methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}

@@ -1,0 +1,90 @@
+// Stand-in for Unity's engine: WWW and WWWForm, real HTTP (done synchronously, so isDone before the next frame).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+
+namespace UnityEngine
+{
+    public sealed class WWWForm
+    {
+        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
+        public byte[] data
+        {
+            get
+            {
+                var sb = new StringBuilder();
+                foreach (var f in fields)
+                {
+                    if (sb.Length > 0) sb.Append('&');
+                    sb.Append(WebUtility.UrlEncode(f.Key)).Append('=').Append(WebUtility.UrlEncode(f.Value));
+                }
+                return Encoding.UTF8.GetBytes(sb.ToString());
+            }
+        }
+    }
+
+    public sealed class WWW : IDisposable
+    {
+        static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
+        byte[] data;
+
+        public string url { get; }
+        public bool isDone { get; private set; }
+        public string error { get; private set; }
+        public float progress => isDone ? 1 : 0;
+        public float uploadProgress => isDone ? 1 : 0;
+        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
+        public byte[] bytes => data ?? new byte[0];
+        public string text => data == null ? "" : Encoding.UTF8.GetString(data);
+        public Texture2D texture
+        {
+            get
+            {
+                var size = Texture2D.ImageSize(data);
+                return size == null ? new Texture2D(8, 8) : new Texture2D(size.Value.Item1, size.Value.Item2);
+            }
+        }
+
+        public WWW(string url) { this.url = url; Fetch(null); }
+        public WWW(string url, WWWForm form) { this.url = url; Fetch(form.data); }
+        public WWW(string url, byte[] postData) { this.url = url; Fetch(postData); }
+
+        void Fetch(byte[] post)
+        {
+            try
+            {
+                var uri = new Uri(url);
+                if (uri.IsFile) { data = File.ReadAllBytes(uri.LocalPath); return; }
+                var req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, uri);
+                if (post != null)
+                {
+                    req.Content = new ByteArrayContent(post);
+                    req.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+                }
+                using (var resp = client.Send(req))
+                {
+                    data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                    foreach (var h in resp.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
+                    foreach (var h in resp.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
+                    if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                error = e.InnerException?.Message ?? e.Message;
+                if (string.IsNullOrEmpty(error)) error = "Failed to connect";
+            }
+            finally { isDone = true; }
+        }
+
+        public void Dispose() { }
+        public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
+        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
+    }
+}
