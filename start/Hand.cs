@@ -11,7 +11,9 @@ namespace Start
     {
         public static void Setup()
         {
-            Wiring.Lengths.Clear(); Wiring.Extras.Clear(); Wiring.Companions.Clear();
+            Wiring.Lengths.Clear(); Wiring.Extras.Clear(); Wiring.Companions.Clear(); Wiring.Empty.Clear();
+            // Only the fish of a background carry a splash (BgObject checks for it); the title's don't.
+            Wiring.Empty.Add("BgObject.effectAnim");
             Len(3, "SceneTitle.bgobjs");
             Len(5, "HeartDisplay.heart", "HeartMsgPopup.labels", "FeverLife.life", "ParticleManager.iceballs", "ParticleManager.fireballs",
                 "StorePopup.bags", "StorePopup.prices", "StorePopup.hots", "StorePopup.sales", "StorePopup.bonuses", "StorePopup.pricebgs");

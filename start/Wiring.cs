@@ -18,6 +18,8 @@ namespace Start
         public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
         /// <summary>Components a field's object must carry besides the field's own type ("Class.field").</summary>
         public static readonly Dictionary<string, Type[]> Extras = new Dictionary<string, Type[]>();
+        /// <summary>Fields the scenes leave empty ("Class.field"), where the code checks for null.</summary>
+        public static readonly HashSet<string> Empty = new HashSet<string>();
         /// <summary>Components a class needs on its own object (it looks them up with GetComponent).</summary>
         public static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
         /// <summary>Called before and after a component's fields are filled (the hand-made touches).</summary>
@@ -123,7 +125,7 @@ namespace Start
                 }
                 return;
             }
-            if (hidden) return;
+            if (hidden || Empty.Contains(key)) return;
             if (IsData(ft))
             {
                 if (v == null) { v = Activator.CreateInstance(ft); f.SetValue(owner, v); }
@@ -166,6 +168,9 @@ namespace Start
             Component c = null;
             if (t == typeof(Transform)) c = go.transform;
             else if (t != typeof(GameObject) && !t.IsAbstract) c = Add(go, t);
+            // Blank placeholder art: a sprite still without an image shows one named after its field.
+            foreach (UISprite sprite in go.GetComponents<UISprite>())
+                if (sprite.spriteName == "") sprite.spriteName = name.TrimEnd("0123456789".ToCharArray());
             WireTree(go, depth + 1);
             return t == typeof(GameObject) ? (object)go : c;
         }
