@@ -169,6 +169,9 @@ namespace Start
             CustomControl cc = Make<CustomControl>(root, "customControl");
             cc.transform.localPosition = new Vector3(1000f, 0f, 0f);
             Wiring.WireTree(root);
+            // The game's popups start put away, where their SetVisible(false) leaves them.
+            gm.itemRebirthPopup.SetVisible(false);
+            gm.goldPopup.SetVisible(false);
         }
     }
 

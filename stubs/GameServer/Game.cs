@@ -160,6 +160,7 @@ namespace GameServer
 			{
 				case "ToS_INIT":
 					if (op["restricted"] != null && op["restricted"].Any(x => (string)x == u.Id)) throw new Refuse(170, "restricted account");
+					u.GiftsSent.Clear(); // a new session is offered every gift not yet accepted
 					r["noticeMsg"] = S("notice"); r["eventMode"] = (int)op["eventMode"]; r["eventId"] = S("eventId"); r["eventPopup"] = S("eventPopup");
 					r["resetRecordMsg"] = ResetMsg(u); r["highScore"] = u.High; r["recentScore"] = u.Recent; r["lastWeekScore"] = u.LastWeek;
 					r["leftSendLifeCount"] = R("sendLifePerDay") - u.LifeSends; r["leftSendInviteCount"] = R("invitePerDay") - u.Invites;
