@@ -27,6 +27,8 @@ namespace Start
             Wiring.Extras["BgObject.effectAnim"] = new[] { typeof(UISpriteAnimationCustom) };
             Wiring.Extras["RankListItem.buttonSendHeart"] = new[] { typeof(UISprite) };
             Wiring.Extras["MailListItem.buttonGetMail"] = new[] { typeof(UISprite) };
+            // Blank art for the game's "Ready" and "Go", the help hand and the combo item's icon.
+            foreach (string k in new[] { "ReadyStart.ready", "ReadyStart.start", "GameManager.HelpHand", "GameManager.buffCombo" }) Wiring.Extras[k] = new[] { typeof(UISprite) };
             Wiring.Companions[typeof(BgObject)] = new[] { typeof(UISprite) };
             Wiring.Companions[typeof(ButtonWall)] = new[] { typeof(BoxCollider) };
             foreach (Type t in new[] { typeof(AnimationControl), typeof(Box), typeof(ReadyStart), typeof(CountDown321), typeof(SugarUI),
@@ -50,6 +52,10 @@ namespace Start
             {
                 // The animated object is the control's own: the clip's end event reaches PlayComplete.
                 ((AnimationControl)c).anim = c.gameObject;
+                // Blank art named after the object ("good", "timeUp", "lifeAnims0"...), shown while it plays.
+                UISprite art = Wiring.Add<UISprite>(c.gameObject);
+                art.atlas = Wiring.Atlas;
+                if (art.spriteName == "") art.spriteName = c.name;
                 Clip(c, Art.Clip("show", 1f, "PlayComplete", 1f));
             }
             else if (c is ReadyStart) Clip(c, Art.Clip("readygo", 2f, "PlayNext", 1f, "PlayComplete", 2f));
@@ -77,8 +83,23 @@ namespace Start
                 combo.movoanimation.clip = Art.Clip("combo", 1f, "AnimationEnd", 1f);
                 Relay(combo.movoanimation.gameObject, c.gameObject);
             }
+            else if (c is UICheckbox)
+            {
+                // The tick a checkbox shows while checked (NGUI's checkSprite, set in the scene).
+                UICheckbox box = (UICheckbox)c;
+                box.checkSprite = Wiring.Add<UISprite>(Wiring.Child(c.gameObject, "checkSprite"));
+                box.checkSprite.spriteName = "checkSprite";
+                box.isChecked = box.isChecked;
+            }
             else if (c is BoomAni) ((BoomAni)c).spriteanim.mPrefix = "boom";
-            else if (c is CountDown321) ((CountDown321)c).spriteanim.mPrefix = "count";
+            else if (c is CountDown321)
+            {
+                // The 3-2-1 runs a frame a second (the rebirth resumes play after 3.1 s) and is hidden until played.
+                UISpriteAnimationCustom count = ((CountDown321)c).spriteanim;
+                count.mPrefix = "count";
+                count.mFPS = 1;
+                count.GetComponent<UISprite>().enabled = false;
+            }
             else if (c is PenguinAnim) ((PenguinAnim)c).spriteanim.mPrefix = "penguin";
             else if (c is GameManager) ((GameManager)c).diveAnimation.mPrefix = "dive";
             else if (c is BgObject && ((BgObject)c).effectAnim != null)

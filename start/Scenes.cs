@@ -74,6 +74,9 @@ namespace Start
             Make<LineManager>(root, "LineManager");
             LormevexServer server = Make<LormevexServer>(root, "LormevexServer");
             server._currentServerInfo = new ServerInfo(LormevexServer.SERVER.DEV) { URL = Current.Server.TrimEnd('/'), gameCode = server.gameCode, version = server.clientVer };
+            // The auth address as the inspector holds it (the server check replaces it), so a login
+            // retried after a failed server check still reaches the server.
+            server.authURL = Current.Server + "auth";
             Make<LormevexServerConnecter>(root, "LormevexServerConnecter");
             Make<PandoraManager>(root, "PandoraManager");
             Make<SoundControl>(root, "SoundControl");
@@ -172,6 +175,9 @@ namespace Start
             // The game's popups start put away, where their SetVisible(false) leaves them.
             gm.itemRebirthPopup.SetVisible(false);
             gm.goldPopup.SetVisible(false);
+            // The tower scrolls: the boxes, the friends' markers and the magnet sit in the scroll's front layer.
+            foreach (Component c in new Component[] { gm.boxManager, gm.friendView, gm.magnetEffect })
+                c.transform.SetParent(gm.scroll.depth1.transform, false);
         }
     }
 

@@ -110,6 +110,14 @@ namespace GameServer
 				(kv.Key == "LIFE" ? u.Life : kv.Key == "MONEY" ? u.Money : u.Gold).Free += kv.Value;
 		}
 
+		User Known(string id, DateTime now)
+		{
+			if (users.TryGetValue(id, out User u)) return u;
+			users[id] = u = new User { Id = id, Week = (long)Math.Floor((now - Epoch).TotalDays / 7), LifeStamp = now };
+			u.Life.Free = R("startLife"); u.Money.Free = R("startMoney"); u.Gold.Free = R("startGold");
+			return u;
+		}
+
 		User Friend(User u, string id)
 		{
 			return id != null && u.Friends.Contains(id) && users.TryGetValue(id, out User o) ? o : null;
@@ -139,13 +147,11 @@ namespace GameServer
 			if (cmd == "ToS_AUTH")
 			{
 				if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty((string)q["kakaoToken"])) throw new Refuse(100, "no member or ticket");
-				if (!users.TryGetValue(id, out User nu))
-				{
-					users[id] = nu = new User { Id = id, Week = (long)Math.Floor((now - Epoch).TotalDays / 7), LifeStamp = now };
-					nu.Life.Free = R("startLife"); nu.Money.Free = R("startMoney"); nu.Gold.Free = R("startGold");
-				}
+				User nu = Known(id, now);
 				nu.Token = Guid.NewGuid().ToString("N");
 				nu.Friends = q["friends"] is JArray a ? a.Select(x => (string)x).ToArray() : new string[0];
+				// The platform lists only friends who play, so each has a place in the ranking before their first login.
+				foreach (string f in nu.Friends) if (!string.IsNullOrEmpty(f)) Known(f, now);
 				foreach (JProperty g in op["systemGifts"])
 					if (nu.SystemGifts.Add(g.Name))
 						nu.Gifts["SYSTEM:" + g.Name] = new Msg { text = (string)g.Value["text"], type = "SYSTEM", reward = new Dictionary<string, int> { { "GOLD", (int)g.Value["gold"] } } };
@@ -271,7 +277,7 @@ namespace GameServer
 					bool hearts = cmd == "ToS_BUYLIFE";
 					int n = (int?)q[hearts ? "lifeCount" : "moneyCount"] ?? 0;
 					Dictionary<string, string> e = Prices(hearts ? "life" : "money").Select(Entry).FirstOrDefault(x => Int(x, hearts ? "L" : "M") == n);
-					if (e == null || n <= 0) throw new Refuse(hearts ? 722 : 723, "no such bundle");
+					if (e == null || n <= 0) throw new Refuse(721, "no such bundle");
 					if (gold < Int(e, "G")) throw new Refuse(732, "not enough gold");
 					u.Gold.Spend(Int(e, "G"));
 					(hearts ? u.Life : u.Money).Paid += n;

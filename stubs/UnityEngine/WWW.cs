@@ -61,6 +61,8 @@ namespace UnityEngine
             {
                 var uri = new Uri(url);
                 if (uri.IsFile) { data = File.ReadAllBytes(uri.LocalPath); return; }
+                // Only this machine is reached: an address the code names (e.g. the dev path's photos) fails as unreachable.
+                if (!uri.IsLoopback) { error = "Couldn't resolve host " + uri.Host; return; }
                 var req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, uri);
                 if (post != null)
                 {

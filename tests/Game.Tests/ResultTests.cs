@@ -1,0 +1,246 @@
+// The end of a game and what the lobby shows after it (J50-J52, J54, J33-J35, J23), driven through the start.
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class ResultTests
+{
+    const string Lobby = "SceneLobby/lobbyManager/", G = "SceneGame/gameManager/", Msg = "SceneManager/messagePopup/",
+        Drop = G + "DropButton", Result = Lobby + "resultPopup/";
+
+    /// <summary>The player (1001, friend of Ann 1002) has played before with this score, so no tutorial; then logs in and starts a game.</summary>
+    static Play Game(Play p, int before, params int[] items)
+    {
+        Random.seed = 7;
+        p.Played("1001", before, "1002");
+        return p.ToGame(items);
+    }
+
+    static string Label(Play p, string path)
+    {
+        Match m = Regex.Match(p.Screen(), "label  " + Regex.Escape(path) + "( \\*)?  \"([^\"]*)\"");
+        return m.Success ? m.Groups[2].Value : null;
+    }
+
+    static float BoxX { get { return GameManager.Instance.angel.box.transform.position.x; } }
+
+    static float tower;
+
+    /// <summary>Drops where the player watching the swing sees the box over the tower (the first anywhere); each lands.</summary>
+    static void Stack(Play p, int boxes)
+    {
+        for (int n = 0; n < boxes; n++)
+        {
+            bool first = Label(p, G + "floorDisplay/display") == "0";
+            DropWhen(p, x => first || Mathf.Abs(x - tower) < 4f);
+            if (first) tower = BoxX;
+            p.Run("click " + Drop, "wait 1");
+        }
+    }
+
+    /// <summary>Drops far from the tower; each misses.</summary>
+    static void Miss(Play p, int boxes)
+    {
+        for (int n = 0; n < boxes; n++)
+        {
+            DropWhen(p, x => Mathf.Abs(x - tower) > 100f);
+            p.Run("click " + Drop, "wait 2");
+        }
+    }
+
+    static void DropWhen(Play p, System.Func<float, bool> at)
+    {
+        for (int i = 0; i < 300 && !(p.Screen().Contains(Drop + " *") && at(BoxX)); i++) p.Run("wait 0.0333");
+    }
+
+    /// <summary>Runs game time until the screen shows `what` (at most `seconds`); returns the screens seen.</summary>
+    static string Until(Play p, string what, float seconds = 90f)
+    {
+        string seen = "";
+        for (float t = 0; t < seconds && !seen.Contains(what); t += 0.25f) { p.Run("wait 0.25"); seen += p.Screen() + "\n"; }
+        return seen;
+    }
+
+    [Fact]
+    public void J52_TheResultGoesToTheServerAndTheLobbyFadesIn()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 10000);
+            Stack(p, 3);
+            string score = Label(p, G + "score");
+            Until(p, Result + "buttonExit *");
+            p.Run("wait 1");
+            Assert.Equal(score, Label(p, Result + "scoreui"));
+            Assert.Equal(int.Parse(score).ToString("#,###,###"), Label(p, Result + "label_best"));
+        }
+    }
+
+    [Fact]
+    public void J52_AFailedSendIsRetriedOnceThenThePlayerIsAskedAndRetries()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 10000);
+            Stack(p, 2);
+            p.Server.Stop();
+            string seen = Until(p, Msg + "buttonOk *");
+            Assert.Contains(Msg + "buttonOk *", seen);
+            Assert.DoesNotContain("SceneLobby/", p.Screen());
+            p.Server.Start(new System.Uri(p.Server.Url).Port);
+            p.Run("click " + Msg + "buttonOk");
+            Assert.Contains(Result + "buttonExit *", Until(p, Result + "buttonExit *", 10f));
+        }
+    }
+
+    [Fact]
+    public void J33_TheResultCountsUpAndBlinksBestOnANewRecord()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 10000);
+            Stack(p, 3);
+            string score = Label(p, G + "score"), sugar = Label(p, G + "sugarUI/number");
+            string seen = Until(p, Result + "buttonExit *");
+            Assert.Equal("0", Label(p, Result + "scoreui"));
+            seen += p.Run("wait 1") + p.Screen();
+            Assert.Equal(score, Label(p, Result + "scoreui"));
+            Assert.Equal(int.Parse(score).ToString("#,###,###"), Label(p, Result + "label_best"));
+            Assert.Equal("0", Label(p, Result + "label_bonus"));
+            Assert.Equal((int.Parse(score) / 1000).ToString(), Label(p, Result + "label_exp"));
+            Assert.Equal(sugar, Label(p, Result + "label_gold"));
+            Assert.Matches("title_name  result_bestScore \\(alpha 0\\.[0-8]", p.Screen() + p.Run("wait 0.3") + p.Screen());
+        }
+    }
+
+    [Fact]
+    public void J34_LevelUpShowsTheNewLevelItsBonusAndGold()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 90000);
+            Stack(p, 3);
+            Until(p, Result + "buttonExit *");
+            p.Run("wait 1", "click " + Result + "buttonExit", "wait 1.5");
+            Assert.Equal("2", Label(p, Lobby + "levelupPopup/ui_level"));
+            Assert.Equal("1%", Label(p, Lobby + "levelupPopup/bonuspercent"));
+            Assert.Equal("2", Label(p, Lobby + "levelupPopup/bonus2"));
+            p.Run("click " + Lobby + "levelupPopup/buttonConfirm", "wait 1");
+            Assert.Contains(Lobby + "itemPopup/buttonStart *", p.Screen());
+        }
+    }
+
+    [Fact]
+    public void J35_PassingAFriendShowsTheRankUpAndSendsACheerHeart()
+    {
+        using (Play p = new Play())
+        {
+            string ann = p.Played("1002", 20000, "1001");
+            Game(p, 10000);
+            Stack(p, 3);
+            Until(p, Result + "buttonExit *");
+            p.Run("wait 1", "click " + Result + "buttonExit", "wait 2");
+            Assert.Equal("Ann", Label(p, Lobby + "rankupPopup/ui_nickname1"));
+            Assert.Equal("20,000", Label(p, Lobby + "rankupPopup/ui_score1"));
+            p.Run("click " + Lobby + "rankupPopup/buttonSendHeart", "wait 0.5", "click " + Msg + "buttonYes", "wait 1");
+            Assert.Contains(Msg + "buttonOk *", p.Screen());
+            p.Run("click " + Msg + "buttonOk", "wait 1");
+            Assert.Contains(Lobby + "rankPopup/buttonStart *", p.Screen());
+            Assert.Contains("passed your score", p.Call("game", new { cmd = "ToS_LIFEMSGLIST", userId = "1002", accessToken = ann })["messages"].ToString());
+        }
+    }
+
+    [Fact]
+    public void J23_AGameLostByLivesWithAnItemOffersItAtTheSalePriceThenLocked()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 10000, 0);
+            Stack(p, 10);
+            for (int i = 0; i < 10 && p.Screen().Contains(Drop + " *"); i++) Miss(p, 1);
+            Until(p, Result + "buttonExit *");
+            p.Run("wait 1", "click " + Result + "buttonExit", "wait 1.5");
+            if (p.Screen().Contains(Lobby + "levelupPopup/buttonConfirm *")) p.Run("click " + Lobby + "levelupPopup/buttonConfirm", "wait 1");
+            Assert.Equal("300", Label(p, Lobby + "itemDiscountPopup/orgPriceLabel"));
+            Assert.Equal("150!", Label(p, Lobby + "itemDiscountPopup/salePriceLabel"));
+            p.Run("click " + Lobby + "itemDiscountPopup/buttonStart", "wait 1");
+            string s = p.Screen();
+            Assert.Contains(Lobby + "itemPopup/buttonStart *", s);
+            Assert.DoesNotContain(Lobby + "itemPopup/ListItems0/button *", s);
+        }
+    }
+
+    [Fact]
+    public void J50_RebirthBoughtWithGoldCountsDownAndGivesFiveSeconds()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 10000);
+            Stack(p, 10);
+            Until(p, G + "itemRebirthPopup/buttonStart *");
+            p.Run("click " + G + "itemRebirthPopup/buttonStart");
+            string seen = Until(p, Drop + " *", 5f);
+            Assert.True(seen.IndexOf("countDown321/spriteanim  count1") < seen.IndexOf("countDown321/spriteanim  count3"));
+            Assert.InRange(int.Parse(Label(p, G + "gameTimer/number")), 4, 5);
+            Assert.Contains("gameTimer/sprite  timegauge_item", p.Screen());
+            Until(p, Result + "buttonExit *");
+            p.Run("wait 2");
+            Assert.Equal((15 - 5 + 2 * (int.Parse(Label(p, Lobby + "myInfo/_level")) - 1)).ToString(), Label(p, Lobby + "myInfo/gold_n"));
+        }
+    }
+
+    [Fact]
+    public void J50_J54_WithoutTheGoldTheStoreOpensARefusedPurchaseShowsItsMessageAndDecliningEnds()
+    {
+        using (Play p = new Play())
+        {
+            Random.seed = 7;
+            string me = p.Played("1001", 10000, "1002");
+            p.Call("game", new { cmd = "ToS_SYSTEMGIFT", userId = "1001", accessToken = me, systemGiftCode = "SYSTEM:WELCOME" });
+            foreach (int cubes in new[] { 12000, 5500 })
+                p.Call("game", new { cmd = "ToS_BUYMONEY", userId = "1001", accessToken = me, moneyCount = cubes });
+            p.ToGame();
+            Stack(p, 10);
+            Until(p, G + "itemRebirthPopup/buttonStart *");
+            p.Run("click " + G + "itemRebirthPopup/buttonStart", "wait 0.5");
+            Assert.Contains("Gold", Label(p, Msg + "label_message"));
+            p.Run("click " + Msg + "buttonOk", "wait 0.5", "click " + G + "goldPopup/buttonBuy1", "wait 0.5");
+            Assert.Equal("Client action not permitted.", Label(p, Msg + "label_message"));
+            p.Run("click " + Msg + "buttonOk", "wait 0.5", "click " + G + "goldPopup/buttonClose", "wait 0.5");
+            p.Run("click " + G + "itemRebirthPopup/buttonClose");
+            Assert.Contains(Result + "buttonExit *", Until(p, Result + "buttonExit *", 20f));
+        }
+    }
+
+    [Fact]
+    public void J51_TheOwedFloorsStackThemselvesWithTheLevelBonus()
+    {
+        using (Play p = new Play())
+        {
+            Game(p, 85000000);
+            Stack(p, 4);
+            int score = int.Parse(Label(p, G + "score"));
+            string seen = Until(p, "SceneLobby/");
+            int total = (int)(score + score * 30 * 0.01f);
+            Assert.Contains("floorDisplay/display  \"5\"", seen);
+            Assert.Contains("score  \"" + total + "\"", seen);
+            Until(p, Result + "buttonExit *");
+            Assert.Equal((score * 30 / 100).ToString("#,###,###"), Label(p, Result + "label_bonus"));
+        }
+    }
+
+    [Fact]
+    public void J54_AnotherMemberReportedInTheGameReturnsToTheTitle()
+    {
+        using (Play p = new Play())
+        {
+            p.ToGame();
+            Assert.Contains(G + "score", p.Screen());
+            p.SetAccount(Play.Account.Replace("\"memberNo\":1001", "\"memberNo\":1003"));
+            p.Run("pause", "wait 1", "resume", "wait 1");
+            string s = p.Screen();
+            Assert.Contains("SceneTitle/labelStatus", s);
+            Assert.DoesNotContain(G + "score", s);
+        }
+    }
+}
