@@ -24,10 +24,6 @@ public sealed class Play : IDisposable
         Directory.CreateDirectory(dir);
         Host.Reset();
         HSPStandIn.Reset();
-        // A fresh process: no dev mode, no login, and no listeners left from an earlier test's scenes.
-        DevServer.isDev = false; DevServer.onLogin = false; DevServer.isAutoLogin = true;
-        DevServer.onServerReqComplete = null; DevServer.onServerReqError = null;
-        DevServer.onNotice = null; DevServer.onServerState = null; DevServer.onServerCheck = null;
         ResetGameStatics();
         File.WriteAllText(Path.Combine(dir, "line.json"), account);
         string url = "http://127.0.0.1:" + FreePort() + "/";
