@@ -142,6 +142,13 @@ namespace Start
                     lines.Add("sprite " + path + mark + "  " + sprite.spriteName + (sprite.alpha < 1f ? " (alpha " + sprite.alpha.ToString("0.00", CultureInfo.InvariantCulture) + ")" : ""));
                     shown = true;
                 }
+                UITexture tex = go.GetComponent<UITexture>();
+                if (tex != null && tex.enabled && tex.alpha > 0f && tex.material != null && tex.material.mainTexture != null)
+                {
+                    Texture tx = tex.material.mainTexture;
+                    lines.Add("texture " + path + mark + "  " + tx.width + "x" + tx.height + " at " + t.localScale.x.ToString("0", CultureInfo.InvariantCulture) + "x" + t.localScale.y.ToString("0", CultureInfo.InvariantCulture));
+                    shown = true;
+                }
                 if (tap && !shown) lines.Add("button " + path + mark);
             }
             for (int i = 0; i < t.childCount; i++)

@@ -41,7 +41,8 @@ namespace GameServer
 		readonly Dictionary<string, User> users = new Dictionary<string, User>();
 		int serial;
 
-		string S(string key) { return (string)op[key] ?? ""; }
+		// Operator text may name the server itself as {server} (e.g. an event image "{server}image/event.png").
+		string S(string key) { return ((string)op[key] ?? "").Replace("{server}", Url); }
 		string T(string key) { return (string)op["texts"][key] ?? ""; }
 		int R(string key) { return (int)op["rules"][key]; }
 		string[] Prices(string kind) { return op["prices"][kind].ToObject<string[]>(); }

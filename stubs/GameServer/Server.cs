@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -65,6 +66,13 @@ namespace GameServer
 				try { c = listener.GetContext(); } catch { return; }
 				try
 				{
+					if (c.Request.HttpMethod == "GET" && c.Request.Url.AbsolutePath.StartsWith("/image/"))
+					{
+						c.Response.ContentType = "image/png";
+						c.Response.OutputStream.Write(Placeholder, 0, Placeholder.Length);
+						c.Response.Close();
+						continue;
+					}
 					if (c.Request.HttpMethod != "POST") { c.Response.StatusCode = 404; c.Response.Close(); continue; }
 					Dictionary<string, string> form = ReadForm(c.Request);
 					string reply;
@@ -83,6 +91,31 @@ namespace GameServer
 				}
 			}
 		}
+
+		// Every /image/ path's answer: a blank (fully transparent) 600x300 PNG, grey+alpha rows of zeros, zlib-packed.
+		static readonly byte[] Placeholder = Png(600, 300);
+
+		static byte[] Png(int w, int h)
+		{
+			MemoryStream z = new MemoryStream();
+			using (ZLibStream d = new ZLibStream(z, CompressionLevel.Optimal, true)) d.Write(new byte[h * (1 + 2 * w)]);
+			MemoryStream png = new MemoryStream();
+			png.Write([0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10]);
+			Chunk(png, "IHDR", [.. Be((uint)w), .. Be((uint)h), 8, 4, 0, 0, 0]);
+			Chunk(png, "IDAT", z.ToArray());
+			Chunk(png, "IEND", []);
+			return png.ToArray();
+		}
+
+		static void Chunk(Stream s, string type, byte[] data)
+		{
+			byte[] c = [.. Encoding.ASCII.GetBytes(type), .. data];
+			uint crc = ~0u;
+			foreach (byte b in c) { crc ^= b; for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320u & (0u - (crc & 1))); }
+			s.Write(Be((uint)data.Length)); s.Write(c); s.Write(Be(~crc));
+		}
+
+		static byte[] Be(uint v) { return [(byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v]; }
 
 		// A WWWForm body, url-encoded or multipart.
 		static Dictionary<string, string> ReadForm(HttpListenerRequest r)

@@ -135,6 +135,21 @@ public class LobbyTests
     }
 
     [Fact]
+    public void J14_ImageEventDownloadsItsPictureAndOkOpensItsLink()
+    {
+        using (var p = new Play(operatorData: Op(o => o["eventPopup"] = "3@{server}image/event.png@http://event.example/page")))
+        {
+            PlayerPrefs.SetInt(OptionConfig.EVENT_DATE + "1001", DateTime.Now.Day);
+            ToRanking(p);
+            p.Run("click " + L + "buttonEvent", "wait 1");
+            // The server's blank 600x300 picture, drawn 530 high.
+            Assert.Contains("texture " + L + "eventPopup/imageLoader  600x300 at 1060x530", p.Screen());
+            Assert.Contains("OpenURL http://event.example/page", p.Run("click " + L + "eventPopup/buttonOk", "wait 1"));
+            Assert.DoesNotContain(L + "eventPopup/imageLoader", p.Screen());
+        }
+    }
+
+    [Fact]
     public void J15_NewWeekShowsTheMessageThenLastWeeksRanking()
     {
         using (var p = new Play(Friends))
