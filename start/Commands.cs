@@ -71,7 +71,7 @@ namespace Start
         static void Touch(string path, int kind)
         {
             GameObject go = Find(path);
-            string why = go == null ? "no object" : !go.active ? "not active" : Refusal(go);
+            string why = go == null ? "no object" : !go.active ? "not active" : !InView(go.transform.position) ? "off screen" : Refusal(go);
             if (why != null) { Print("! " + (kind == 0 ? "click" : kind == 1 ? "press" : "release") + " " + path + ": " + why); return; }
             if (kind == 0) UICamera.Tap(go);
             else if (kind == 1) UICamera.Press(go);
@@ -122,12 +122,14 @@ namespace Start
             Print("--");
         }
 
+        static bool InView(Vector3 p) { return Mathf.Abs(p.x) <= 320f && Mathf.Abs(p.y) <= 480f; }
+
         static void Walk(Transform t, string path, List<string> lines)
         {
             GameObject go = t.gameObject;
             if (!go.active) return;
             Vector3 p = t.position;
-            bool inView = Mathf.Abs(p.x) <= 320f && Mathf.Abs(p.y) <= 480f;
+            bool inView = InView(p);
             bool tap = inView && Refusal(go) == null;
             string mark = tap ? " *" : "";
             bool shown = false;
