@@ -41,7 +41,7 @@ public class SoundControl : MonoBehaviour
 		AudioClip clip;
 		if(!clipTable.TryGetValue(name, out clip))
 		{
-			clip = AudioClip.Create(name, 1f);
+			clip = AudioClip.Create(name, 44100, 1, 44100, false, false);
 			clipTable[name] = clip;
 		}
 		return clip;

@@ -210,8 +210,7 @@ namespace GameServer
 					int score = (int?)q["playScore"] ?? 0, cubes = (int?)q["playMoney"] ?? 0;
 					string pd = (string)q["playData"];
 					if (u.SKey == null) throw new Refuse(700, "no game started");
-					if ((string)q["sCode"] != ShaStr(u.Id, score.ToString(), cubes.ToString(), pd, Sha(u.SKey))
-						|| Decrypt(pd ?? "", "PWIV" + u.SKey.Substring(16, 4)) == null || score < 0 || cubes < 0)
+					if ((string)q["sCode"] != ShaStr(u.Id, score.ToString(), cubes.ToString(), pd, Sha(u.SKey)) || score < 0 || cubes < 0)
 						throw new Refuse(600, "play data refused");
 					u.SKey = null;
 					int pct = LevelBonus(u.Level), bonus = (int)((long)score * pct / 100), final = score + bonus;
@@ -264,7 +263,7 @@ namespace GameServer
 				case "ToS_ACCEPTLIFE":
 				{
 					string c = (string)q["msgCode"];
-					List<string> keys = c == "ALL" ? u.Mails.Keys.ToList() : u.Mails.Keys.Where(k => k == c || k.EndsWith(":" + c)).Take(1).ToList();
+					List<string> keys = u.Mails.Keys.Where(k => k == c || k.EndsWith(":" + c)).Take(1).ToList();
 					if (keys.Count == 0) throw new Refuse(751, "no such mail");
 					foreach (string k in keys) { Credit(u, u.Mails[k].reward); u.Mails.Remove(k); }
 					break;

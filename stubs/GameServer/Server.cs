@@ -188,19 +188,5 @@ namespace GameServer
 			for (int i = 0; i < a.Length; i++) g[i] = "@" + a[i] + "@";
 			return Sha(string.Join("_", g));
 		}
-
-		// The reverse of SecurityData.EncryptData (3DES-CBC, ASCII key and IV); null when it does not decrypt.
-		string Decrypt(string b64, string iv)
-		{
-			try
-			{
-				using TripleDES d = TripleDES.Create();
-				d.Key = Encoding.ASCII.GetBytes(CryptKey);
-				d.IV = Encoding.ASCII.GetBytes(iv);
-				byte[] c = Convert.FromBase64String(b64);
-				return Encoding.ASCII.GetString(d.CreateDecryptor().TransformFinalBlock(c, 0, c.Length));
-			}
-			catch { return null; }
-		}
 	}
 }

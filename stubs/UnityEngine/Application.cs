@@ -9,15 +9,11 @@ namespace UnityEngine
     {
         public static void LoadLevel(string name) => Host.LoadLevel(name);
         public static AsyncOperation LoadLevelAdditiveAsync(string name) => Host.LoadLevelAdditiveAsync(name);
-        public static string loadedLevelName => Host.loadedLevelName;
         public static bool isEditor => Host.IsEditor;
         public static bool isPlaying => true;
         public static RuntimePlatform platform => Host.Platform;
         public static SystemLanguage systemLanguage => Host.Language;
         public static NetworkReachability internetReachability => Host.Reachability;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath => Path.GetTempPath();
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
         public static void Quit()
         {
@@ -35,18 +31,12 @@ namespace UnityEngine
             get => Host.timeScale;
             set { if (value < 0) Debug.LogError("Time.timeScale is out of range."); else Host.timeScale = value; }
         }
-        public static float fixedDeltaTime => Host.FixedStep;
-        public static float fixedTime => (float)Host.fixedTime;
-        public static float unscaledDeltaTime => Host.unscaledDeltaTime;
-        public static float realtimeSinceStartup => (float)Host.unscaled;
-        public static int frameCount => Host.frame;
     }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Host.keysDown.Contains(key);
         public static bool GetKey(KeyCode key) => Host.keysDown.Contains(key);
-        public static bool anyKeyDown => Host.keysDown.Count > 0;
         public static Vector3 mousePosition => Host.MousePosition;
     }
 
@@ -91,7 +81,6 @@ namespace UnityEngine
         static void Set(string key, object value) { Prefs[key] = value; Save(); }
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
@@ -99,24 +88,16 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-        static void Write(string kind, object message)
-        {
-            if (Host.Log) Console.Error.WriteLine(kind + (message == null ? "Null" : message.ToString()));
-        }
-        public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
-        public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogException(Exception exception) => Write("Exception: ", exception);
+        public static void Log(object message) { }
+        public static void Log(object message, Object context) { }
+        public static void LogWarning(object message) { }
+        public static void LogWarning(object message, Object context) { }
+        public static void LogError(object message) { }
+        public static void LogError(object message, Object context) { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
@@ -139,13 +120,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1 : 0;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
     public sealed class Coroutine : YieldInstruction
     {
@@ -166,7 +144,6 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
@@ -175,12 +152,6 @@ namespace UnityEngine
     }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public string menuItem;
-        public ContextMenu(string name) { menuItem = name; }
-    }
 
     public enum RuntimePlatform
     {

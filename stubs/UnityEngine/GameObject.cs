@@ -33,7 +33,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public bool CompareTag(string t) => tag == t;
 
-        public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && !destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
         public void SetActive(bool value)
@@ -124,8 +123,6 @@ namespace UnityEngine
             }
             return Host.all.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => Host.all.FirstOrDefault(g => !g.destroyed && g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }

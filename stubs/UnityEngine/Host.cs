@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class Host
     {
         // settings
-        public static bool Log;
         public static bool IsEditor;
         public static SystemLanguage Language = SystemLanguage.English;
         public static RuntimePlatform Platform = RuntimePlatform.Android;
@@ -20,7 +19,6 @@ namespace UnityEngine
         public static Vector3 MousePosition;
         // observations
         public static bool QuitRequested;
-        public static readonly List<Exception> Errors = new List<Exception>();
         public static event Action Updating;
 
         internal static readonly List<GameObject> all = new List<GameObject>();
@@ -37,9 +35,8 @@ namespace UnityEngine
         static bool inFrame, inEof;
         internal static int frame;
         internal static double time, unscaled, fixedTime;
-        internal static float timeScale = 1, deltaTime, unscaledDeltaTime;
+        internal static float timeScale = 1, deltaTime;
         internal static bool inFixed;
-        internal static string loadedLevelName = "";
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), pendingKeys = new HashSet<KeyCode>();
         internal const float FixedStep = 0.02f;
 
@@ -58,7 +55,7 @@ namespace UnityEngine
         {
             frame++; inFrame = true;
             keysDown = pendingKeys; pendingKeys = new HashSet<KeyCode>();
-            unscaled += dt; unscaledDeltaTime = dt;
+            unscaled += dt;
             deltaTime = dt * timeScale; time += deltaTime;
             var adds = pendingAdditive.ToArray(); pendingAdditive.Clear();
             foreach (var (name, op) in adds) { Build(name); op.isDone = true; }
@@ -92,8 +89,8 @@ namespace UnityEngine
             foreach (var c in comps) c.destroyed = true;
             all.Clear(); comps.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); timedDestroys.Clear();
             scenes.Clear(); pendingAdditive.Clear(); pendingLoad = null; hold = 0; inFrame = inEof = inFixed = false;
-            frame = 0; time = unscaled = fixedTime = 0; timeScale = 1; deltaTime = unscaledDeltaTime = 0;
-            keysDown.Clear(); pendingKeys.Clear(); loadedLevelName = ""; QuitRequested = false; Errors.Clear();
+            frame = 0; time = unscaled = fixedTime = 0; timeScale = 1; deltaTime = 0;
+            keysDown.Clear(); pendingKeys.Clear(); QuitRequested = false;
             MousePosition = Vector3.zero; PlayerPrefs.cache = null;
         }
 
@@ -112,8 +109,7 @@ namespace UnityEngine
         }
         static void DoLoad(string name)
         {
-            foreach (var g in Roots) if (!g.persistent) DestroyNow(g, true);
-            loadedLevelName = name;
+            foreach (var g in Roots) DestroyNow(g, true);
             Build(name);
         }
         static void Build(string name)
@@ -211,8 +207,6 @@ namespace UnityEngine
         }
         internal static void Report(Exception e, string where)
         {
-            if (Errors.Count >= 100) Errors.RemoveAt(0);
-            Errors.Add(e);
             Console.Error.WriteLine(e.GetType().Name + " in " + where + ": " + e.Message + Environment.NewLine + e.StackTrace);
         }
         internal static void SendMessage(GameObject go, string name, object value, bool hasArg)
@@ -244,11 +238,6 @@ namespace UnityEngine
             if (!co.done && !mb.destroyed && mb.go.activeInHierarchy) coroutines.Add(co);
             else co.done = true;
             return co;
-        }
-        internal static void StopCoroutines(MonoBehaviour mb)
-        {
-            foreach (var co in coroutines) if (co.owner == mb) co.done = true;
-            coroutines.RemoveAll(c => c.done);
         }
         static void Advance(Coroutine co)
         {

@@ -12,14 +12,9 @@ namespace UnityEngine
         public bool loop { get; set; } = true;
         public float startLifetime { get; set; } = 5;
         public float emissionRate { get; set; } = 10;
-        public bool playOnAwake { get; set; } = true;
-        public Color startColor { get; set; } = Color.white;
-        public float startSize { get; set; } = 1;
-        public float startSpeed { get; set; } = 5;
 
         bool Emitting => !double.IsNaN(emitStart);
         public bool isPlaying { get { Settle(); return playing && (Emitting || Host.time < tailUntil); } }
-        public bool isStopped => !isPlaying;
         public bool enableEmission
         {
             get => emission;
@@ -69,12 +64,8 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; private set; }
-        public int frequency { get; private set; } = 44100;
-        public int channels { get; private set; } = 1;
-        public int samples => (int)(length * frequency);
-        public static AudioClip Create(string name, float length) => new AudioClip { name = name, length = length };
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
-            new AudioClip { name = name, length = (float)lengthSamples / frequency, channels = channels, frequency = frequency };
+            new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
     // Audio is not heard; a clip counts as playing for its length of unscaled time (or until Stop when looping).
@@ -83,18 +74,12 @@ namespace UnityEngine
         double started = double.NaN;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public AudioClip lastOneShot { get; private set; }
         public bool isPlaying => !double.IsNaN(started) && clip != null && (loop || Host.unscaled - started < clip.length);
-        public float time => isPlaying ? (float)((Host.unscaled - started) % Math.Max(clip.length, 1e-6f)) : 0;
         public void Play() => started = Host.unscaled;
         public void Stop() => started = double.NaN;
-        public void Pause() => started = double.NaN;
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class AndroidJavaObject : IDisposable
@@ -102,12 +87,7 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { Debug.Log("AndroidJavaObject " + className); }
         public void Call(string methodName, params object[] args) => Debug.Log("AndroidJavaObject.Call " + methodName);
         public T Call<T>(string methodName, params object[] args) => Dummy<T>();
-        public void CallStatic(string methodName, params object[] args) => Debug.Log("AndroidJavaObject.CallStatic " + methodName);
-        public T CallStatic<T>(string methodName, params object[] args) => Dummy<T>();
-        public T Get<T>(string fieldName) => Dummy<T>();
-        public void Set<T>(string fieldName, T value) { }
         public T GetStatic<T>(string fieldName) => Dummy<T>();
-        public void SetStatic<T>(string fieldName, T value) { }
         public void Dispose() { }
         static T Dummy<T>()
         {

@@ -21,28 +21,22 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public int renderQueue { get => queue >= 0 ? queue : shader != null ? shader.renderQueue : 2000; set => queue = value; }
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); shader = source.shader; queue = source.queue; }
         public void CopyPropertiesFromMaterial(Material mat)
         {
-            mainTexture = mat.mainTexture; color = mat.color; mainTextureOffset = mat.mainTextureOffset; mainTextureScale = mat.mainTextureScale;
+            mainTexture = mat.mainTexture; color = mat.color;
         }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture : Object
     {
         internal int w, h;
         public virtual int width { get => w; set => w = value; }
         public virtual int height { get => h; set => h = value; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -51,7 +45,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
         public void Apply() { }
-        public bool Resize(int width, int height) { w = width; h = height; return true; }
         // Reads only the size from a PNG or JPEG header; the pixels stay blank.
         public bool LoadImage(byte[] data)
         {
@@ -82,7 +75,6 @@ namespace UnityEngine
     {
         readonly List<int[]> subMeshes = new List<int[]> { new int[0] };
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
@@ -98,10 +90,7 @@ namespace UnityEngine
             set { subMeshes.Clear(); subMeshes.Add(value ?? new int[0]); }
         }
         public void SetTriangles(int[] triangles, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); subMeshes[submesh] = triangles ?? new int[0]; }
-        public int[] GetTriangles(int submesh) => subMeshes[submesh];
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; subMeshes.Clear(); subMeshes.Add(new int[0]); }
-        public void RecalculateNormals() { }
-        public void MarkDynamic() { }
+        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; subMeshes.Clear(); subMeshes.Add(new int[0]); }
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -118,7 +107,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class Renderer : Component
@@ -126,7 +114,6 @@ namespace UnityEngine
         Material[] mats = new Material[0];
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && go.activeInHierarchy;
-        public int sortingOrder { get; set; }
         public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = value == null ? new Material[0] : (Material[])value.Clone(); }
         public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
         public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
@@ -137,15 +124,11 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5;
-        public float startWidth { get; set; } = 1;
-        public float endWidth { get; set; } = 1;
-        public bool autodestruct { get; set; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
     public sealed class BoxCollider : Collider
     {
@@ -153,11 +136,8 @@ namespace UnityEngine
         public Vector3 center { get; set; }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public sealed class Camera : Behaviour
     {
-        float nearPlane = 0.3f;
         public static Camera main
         {
             get
@@ -167,21 +147,14 @@ namespace UnityEngine
             }
         }
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5;
-        public float far { get => farClipPlane; set => farClipPlane = value; }
-        public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get => nearPlane; set => nearPlane = value; }
-        public float near { get => nearPlane; set => nearPlane = value; }
+        public float near { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float pixelWidth => Screen.width * rect.width;
         public float pixelHeight => Screen.height * rect.height;
         public float aspect => pixelWidth / pixelHeight;
         public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
-        public void ResetProjectionMatrix() => projectionMatrix = Matrix4x4.identity;
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
-        public Matrix4x4 localToWorldMatrix => _parent == null ? Matrix4x4.TRS(lp, lr, ls) : _parent.localToWorldMatrix * Matrix4x4.TRS(lp, lr, ls);
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -49,7 +48,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
@@ -86,8 +84,6 @@ namespace UnityEngine
         public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
 
         // Direct child by name; "a/b" walks down.
         public Transform Find(string name)
@@ -102,7 +98,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) => Find(name);
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 }

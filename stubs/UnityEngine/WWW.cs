@@ -13,7 +13,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
         public byte[] data
         {
             get
@@ -38,7 +37,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public float progress => isDone ? 1 : 0;
-        public float uploadProgress => isDone ? 1 : 0;
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public byte[] bytes => data ?? new byte[0];
         public string text => data == null ? "" : Encoding.UTF8.GetString(data);
@@ -86,7 +84,5 @@ namespace UnityEngine
         }
 
         public void Dispose() { }
-        public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
     }
 }

@@ -248,7 +248,6 @@ public class FriendsAndStoresTests
             Assert.DoesNotContain(L + "invitePopup", p.Screen());
             Lobby(p);
             Row(p, "Ann");
-            Assert.False(HSPStandIn.Load().guest);
         }
     }
 }

@@ -34,13 +34,13 @@ public class LobbyTests
 
     static bool Tappable(Play p, string path) { return p.Screen().Contains(path + " *"); }
 
-    // Taps OK through the start-up queue as a player would; returns what each popup said, in order.
-    static List<string> Queue(Play p)
+    // Taps OK through the start-up queue as a player would (up to the popup whose button is `until`); returns what each popup said, in order.
+    static List<string> Queue(Play p, string until = null)
     {
         List<string> seen = new List<string>();
         string[,] popups = { { Msg + "buttonOk", Msg + "label_message" }, { L + "lastweekPopup/buttonClose", null },
             { L + "noticePopup/buttonOk", L + "noticePopup/labelNotice" }, { L + "eventPopup/buttonOk", L + "eventPopup/labelNotice" } };
-        for (int n = 0; n < 12; n++)
+        for (int n = 0; n < 12 && !(until != null && Tappable(p, until)); n++)
         {
             int i = 0;
             while (i < popups.GetLength(0) && !Tappable(p, popups[i, 0])) i++;
@@ -150,7 +150,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void J15_NewWeekShowsTheMessageThenLastWeeksRanking()
+    public void J15_NewWeekShowsTheMessageThenLastWeeksRankingOfTheFriendsWhoScored()
     {
         using (var p = new Play(Friends))
         {
@@ -159,33 +159,16 @@ public class LobbyTests
             DateTime later = DateTime.UtcNow.AddDays(7);
             p.Server.Clock = () => later;
             p.ToLobby();
-            List<string> seen = Queue(p);
-            int week = seen.IndexOf("A new week has begun!");
-            Assert.True(week >= 0);
-            Assert.Equal("LASTWEEK", seen[week + 1]);
-            Assert.True(Tappable(p, L + "rankPopup/buttonStart"));
-        }
-    }
-
-    [Fact]
-    public void J15_LastWeeksRankingListsTheFriendsWhoScored()
-    {
-        using (var p = new Play(Friends))
-        {
-            p.Played("1001", 3000, "1002", "1003");
-            p.Played("1002", 5000, "1001");
-            DateTime later = DateTime.UtcNow.AddDays(7);
-            p.Server.Clock = () => later;
-            p.ToLobby();
-            for (int i = 0; i < 6 && !Tappable(p, L + "lastweekPopup/buttonClose"); i++)
-                foreach (string ok in new[] { Msg + "buttonOk", L + "noticePopup/buttonOk", L + "eventPopup/buttonOk" })
-                    if (Tappable(p, ok)) { p.Run("click " + ok, "wait 1"); break; }
+            List<string> seen = Queue(p, L + "lastweekPopup/buttonClose");
+            Assert.Equal("A new week has begun!", seen[seen.Count - 1]);
             string g = L + "lastweekPopup/lastweekGrid/grid/";
             Assert.Equal("Ann", Label(p, g + "0/label_nickname"));
             Assert.Equal("5,000", Label(p, g + "0/label_score"));
             Assert.Equal("Me", Label(p, g + "1/label_nickname"));
             Assert.Contains(g + "1/board  ranking bg2_1", p.Screen());
             Assert.DoesNotContain("Ren", p.Screen());
+            Assert.Equal("LASTWEEK", Queue(p)[0]);
+            Assert.True(Tappable(p, L + "rankPopup/buttonStart"));
         }
     }
 

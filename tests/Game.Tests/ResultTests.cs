@@ -57,7 +57,7 @@ public class ResultTests
     static string Until(Play p, string what, float seconds = 90f)
     {
         string seen = "";
-        for (float t = 0; t < seconds && !seen.Contains(what); t += 0.25f) { p.Run("wait 0.25"); seen += p.Screen() + "\n"; }
+        for (float t = 0; t < seconds && !seen.Contains(what); t += 0.25f) { p.Run("wait 0.25"); seen += p.Screen() + "\n\n"; }
         return seen;
     }
 
@@ -66,13 +66,17 @@ public class ResultTests
     {
         using (Play p = new Play())
         {
+            p.Played("1002", 50000, "1001");
             Game(p, 10000);
-            Stack(p, 3);
-            string score = Label(p, G + "score");
-            Until(p, Result + "buttonExit *");
-            p.Run("wait 1");
-            Assert.Equal(score, Label(p, Result + "scoreui"));
-            Assert.Equal(int.Parse(score).ToString("#,###,###"), Label(p, Result + "label_best"));
+            Stack(p, 5);
+            p.Run("wait 2");
+            string score = Label(p, G + "score"), sugar = Label(p, G + "sugarUI/number");
+            string seen = Until(p, Result + "buttonExit *");
+            Assert.Contains(seen.Split("\n\n"), s => s.Contains("SceneManager/blackWindow/sprite  black (alpha") && s.Contains("SceneLobby/"));
+            // FINISH reached the server: the player's recent score and the sugar, as cubes, are the server's now.
+            string me = (string)p.Call("auth", new { cmd = "ToS_AUTH", userId = "1001", kakaoToken = "t", friends = new[] { "1002" } })["accessToken"];
+            Assert.Equal(score, (string)p.Call("game", new { cmd = "ToS_INIT", userId = "1001", accessToken = me })["recentScore"]);
+            Assert.Equal(3000 + int.Parse(sugar), (int)p.Call("game", new { cmd = "ToS_ASSETDETAILS", userId = "1001", accessToken = me })["freeMoney"]);
         }
     }
 
@@ -83,9 +87,30 @@ public class ResultTests
         {
             Game(p, 10000);
             Stack(p, 2);
+            // The server down: a stand-in on its port counts each FINISH and fails it (500).
             p.Server.Stop();
+            int finishes = 0;
+            var down = new System.Net.HttpListener();
+            down.Prefixes.Add(p.Server.Url);
+            down.Start();
+            new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        System.Net.HttpListenerContext c = down.GetContext();
+                        if (new System.IO.StreamReader(c.Request.InputStream).ReadToEnd().Contains("ToS_FINISH")) System.Threading.Interlocked.Increment(ref finishes);
+                        c.Response.StatusCode = 500;
+                        c.Response.Close();
+                    }
+                }
+                catch (System.Exception) { } // closed
+            }) { IsBackground = true }.Start();
             string seen = Until(p, Msg + "buttonOk *");
+            down.Close();
             Assert.Contains(Msg + "buttonOk *", seen);
+            Assert.Equal(2, finishes); // the first failure is retried on its own, the second asks
             Assert.DoesNotContain("SceneLobby/", p.Screen());
             p.Server.Start(new System.Uri(p.Server.Url).Port);
             p.Run("click " + Msg + "buttonOk");
@@ -150,23 +175,37 @@ public class ResultTests
         }
     }
 
-    [Fact]
-    public void J23_AGameLostByLivesWithAnItemOffersItAtTheSalePriceThenLocked()
+    /// <summary>A game with the HINT item lost by its lives, through the result to the lobby's offer of the item at the sale price.</summary>
+    static Play LostByLives(Play p)
     {
-        using (Play p = new Play())
+        Game(p, 10000, 0);
+        Stack(p, 10);
+        for (int i = 0; i < 10 && p.Screen().Contains(Drop + " *"); i++) Miss(p, 1);
+        Until(p, Result + "buttonExit *");
+        p.Run("wait 1", "click " + Result + "buttonExit", "wait 1.5");
+        if (p.Screen().Contains(Lobby + "levelupPopup/buttonConfirm *")) p.Run("click " + Lobby + "levelupPopup/buttonConfirm", "wait 1");
+        return p;
+    }
+
+    [Fact]
+    public void J23_AGameLostByLivesWithAnItemOffersItAtTheSalePriceThenLockedOrOnCancelAsUsual()
+    {
+        using (Play p = LostByLives(new Play()))
         {
-            Game(p, 10000, 0);
-            Stack(p, 10);
-            for (int i = 0; i < 10 && p.Screen().Contains(Drop + " *"); i++) Miss(p, 1);
-            Until(p, Result + "buttonExit *");
-            p.Run("wait 1", "click " + Result + "buttonExit", "wait 1.5");
-            if (p.Screen().Contains(Lobby + "levelupPopup/buttonConfirm *")) p.Run("click " + Lobby + "levelupPopup/buttonConfirm", "wait 1");
             Assert.Equal("300", Label(p, Lobby + "itemDiscountPopup/orgPriceLabel"));
             Assert.Equal("150!", Label(p, Lobby + "itemDiscountPopup/salePriceLabel"));
             p.Run("click " + Lobby + "itemDiscountPopup/buttonStart", "wait 1");
             string s = p.Screen();
             Assert.Contains(Lobby + "itemPopup/buttonStart *", s);
             Assert.DoesNotContain(Lobby + "itemPopup/ListItems0/button *", s);
+        }
+        using (Play p = LostByLives(new Play()))
+        {
+            p.Run("click " + Lobby + "itemDiscountPopup/buttonClose", "wait 1");
+            string s = p.Screen();
+            Assert.Contains(Lobby + "itemPopup/buttonStart *", s);
+            Assert.Contains(Lobby + "itemPopup/ListItems0/button *", s);
+            Assert.Equal(Defines.ListItems[6].Replace("\n", "\\n"), Label(p, Lobby + "itemPopup/label"));
         }
     }
 
@@ -180,7 +219,8 @@ public class ResultTests
             Until(p, G + "itemRebirthPopup/buttonStart *");
             p.Run("click " + G + "itemRebirthPopup/buttonStart");
             string seen = Until(p, Drop + " *", 5f);
-            Assert.True(seen.IndexOf("countDown321/spriteanim  count1") < seen.IndexOf("countDown321/spriteanim  count3"));
+            // The 3-2-1's frames, each in turn (the placeholder atlas names them count1..count3 in play order).
+            Assert.Matches(new Regex("spriteanim  count1\n.*spriteanim  count2\n.*spriteanim  count3\n", RegexOptions.Singleline), seen);
             Assert.InRange(int.Parse(Label(p, G + "gameTimer/number")), 4, 5);
             Assert.Contains("gameTimer/sprite  timegauge_item", p.Screen());
             Until(p, Result + "buttonExit *");

@@ -3,7 +3,6 @@
 // refusals and failures, and the guest's account mapping.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -182,7 +181,10 @@ public class StartTests
             for (int i = 0; i < 28; i++) { p.Run("wait 0.25"); offered |= p.Screen().Contains("button SceneTitle/buttonLogin *"); }
             Assert.Equal(returning, offered);
             Assert.Contains(Lobby + "myInfo", p.Screen());
-            Assert.Equal(returning, !(bool)JObject.Parse(File.ReadAllText(HSPStandIn.DataPath))["guest"]);
+            // The login after the mapping is a LINE member's: the LINE friend who plays is in the ranking.
+            p.Run("click " + Msg + "buttonOk", "wait 2");
+            Assert.Contains(Lobby + "rankPopup/buttonStart *", p.Screen());
+            Assert.Equal(returning, p.Screen().Contains("/label_nickname  \"Ann\""));
         }
     }
 

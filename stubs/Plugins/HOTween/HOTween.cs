@@ -10,8 +10,6 @@ namespace Holoville.HOTween
 
 	public static class HOTween
 	{
-		/// <summary>Ease used when the parameters name none.</summary>
-		public static EaseType defEaseType = EaseType.EaseOutQuart;
 		internal static bool overwriteManager;
 		static readonly List<TweenComponent> running = new List<TweenComponent>();
 

@@ -7,7 +7,7 @@ namespace Holoville.HOTween
 	public class TweenParms
 	{
 		internal readonly List<Tweener.Prop> props = new List<Tweener.Prop>();
-		internal EaseType ease = HOTween.defEaseType;
+		internal EaseType ease = EaseType.EaseOutQuart; // HOTween's default ease
 		internal int loops = 1;
 		internal LoopType loopType = LoopType.Restart;
 		internal bool autoKill = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Left, Center, Right }
 
 	public Color color = Color.white;
 	public int depth;

@@ -15,7 +15,6 @@ namespace tk2dRuntime
 [System.Serializable]
 public class tk2dSpriteDefinition
 {
-	public string name = "";
 	public Vector3[] positions = new Vector3[0];
 	public Vector2[] uvs = new Vector2[0];
 	public int[] indices = new int[0];
@@ -40,7 +39,6 @@ public class tk2dSpriteAnimationClip
 {
 	public enum WrapMode { Loop, Once }
 
-	public string name = "";
 	public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
 	public float fps = 30f;
 	public WrapMode wrapMode = WrapMode.Loop;
