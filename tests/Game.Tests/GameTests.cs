@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,18 @@ public class GameTests
         return seen;
     }
 
+    /// <summary>Edits to the stand-in server's operator data.</summary>
+    static Func<string, string> Op(Action<JObject> edit) { return s => { JObject o = JObject.Parse(s); edit(o); return o.ToString(); }; }
+
+    /// <summary>The player (1001) has played on the server before (no tutorial), then logs in and enters a game.</summary>
+    static Play ServerGame(Action<JObject> edit, params int[] items)
+    {
+        Play p = new Play(operatorData: Op(edit));
+        p.Played("1001", 10000, "1002");
+        p.ToGame(items);
+        return p;
+    }
+
     /// <summary>Editor dev mode (an experienced player, all items), into a game until the drop button works.</summary>
     static Play Game(params int[] items)
     {
@@ -68,20 +81,27 @@ public class GameTests
     }
 
     [Fact]
-    public void J39_EnteringShowsReadyThenGoThenTheDropButtonWorksWithTheItemsOn()
+    public void J39_EnteringScrollsTheNoticeShowsReadyThenGoThenTheDropButtonWorksWithTheServersOptionsAndTheItemsOn()
     {
-        using (Play p = new Play(editor: true))
+        // The server's success zone (BZS/BZE) takes in a box far from the tower; all items from level 1.
+        using (Play p = ServerGame(o => { o["gameNotice"] = "Mind the wind!"; o["gameOptions"]["BZS"] = o["gameOptions"]["BZE"] = "200";
+            o["gameOptions"]["ITEMLV"] = "HINT:1,HEART:1,STAR:1,TIME:1,COMBO:1,SUPERSTAR:1"; }, 4, 1))
         {
-            p.ToGame(4, 1);
+            float noticeX = Gm.notice.label.transform.localPosition.x;
             string seen = WaitFor(p, Drop + " *");
             Assert.True(seen.IndexOf(G + "readyStart/ready") < seen.IndexOf(G + "readyStart/start"));
             Assert.True(seen.IndexOf(G + "readyStart/start") < seen.IndexOf(Drop + " *"));
+            // The server's game notice scrolls in from the right.
+            Assert.Contains(G + "notice/label  \"Mind the wind!\"", WaitFor(p, "Mind the wind!"));
+            Assert.True(Gm.notice.label.transform.localPosition.x < noticeX);
             Assert.Contains(G + "buffCombo", p.Screen());
             Assert.Equal(100, (int)Gm.combo.score);
             Assert.Equal(4, (int)(Sint)Get(Gm, "life"));
             Assert.Equal("0", Label(p, G + "floorDisplay/display"));
             Stack(p, 1);
             Assert.Equal("1", Label(p, G + "floorDisplay/display"));
+            DropWhen(p, x => Math.Abs(x - PrevX) > 80f);
+            Assert.Equal("2", Label(p, G + "floorDisplay/display"));
         }
     }
 
@@ -110,7 +130,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J41_TheBoxDropsFromTheSwingingAngelAndHoldingDuringFeverKeepsDropping()
+    public void J41_TheBoxDropsFromTheSwingingAngelAndHoldingDuringFeverOrAMagnetRunKeepsDropping()
     {
         using (Play p = Game())
         {
@@ -126,6 +146,14 @@ public class GameTests
             Assert.Equal(x, Gm.angel.transform.position.x, 1);
             for (int i = 0; i < 40 && !Gm.gaugebar.IsFullGauge(); i++) Stack(p, 1);
             Assert.True(Gm.gaugebar.IsFullGauge());
+            int floor = Floor;
+            p.Run("press " + Drop, "wait 3");
+            Assert.True(Floor >= floor + 3, "floor " + Floor + " from " + floor);
+            p.Run("release " + Drop);
+        }
+        using (Play p = Seeded("MS"))
+        {
+            Stack(p, 1);
             int floor = Floor;
             p.Run("press " + Drop, "wait 3");
             Assert.True(Floor >= floor + 3, "floor " + Floor + " from " + floor);
@@ -192,10 +220,7 @@ public class GameTests
     /// <summary>A game whose server options make every seeded box (from floor 5) of one kind.</summary>
     static Play Seeded(string option)
     {
-        Play p = new Play(editor: true);
-        p.ToLobby();
-        foreach (string o in new[] { "MS", "SS", "DD" }) lormevex.GAME_DATA.gameOptions[o] = o == option ? "40" : "0";
-        p.ToGame();
+        Play p = ServerGame(o => { foreach (string k in new[] { "MS", "SS", "DD" }) o["gameOptions"][k] = k == option ? "40" : "0"; });
         WaitFor(p, Drop + " *");
         StackTo(p, 5);
         return p;
@@ -258,6 +283,8 @@ public class GameTests
     [Fact]
     public void J47_ReachingAFriendsMarkerKnocksItOffAndCollectsSugar()
     {
+        // A fixed box order: a DOUBLE box landing just below the marker would knock it off early.
+        UnityEngine.Random.seed = 7;
         using (Play p = Game())
         {
             int lowest = int.MaxValue;
