@@ -23,6 +23,7 @@ public sealed class Play : IDisposable
     {
         Directory.CreateDirectory(dir);
         Host.Reset();
+        UnityEngine.Random.seed = 7; // the same boxes and swings on every run
         HSPStandIn.Reset();
         ResetGameStatics();
         File.WriteAllText(Path.Combine(dir, "line.json"), account);
