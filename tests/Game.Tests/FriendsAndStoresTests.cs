@@ -21,21 +21,6 @@ public class FriendsAndStoresTests
     static readonly string Ann = Account(1002, "Ann", false, Friend(1001, "Me"));
     static readonly string Cal = Account(1003, "Cal", false, Friend(1001, "Me"));
 
-    /// <summary>Logs in and answers the start-up popups (first visit, notice, event, gifts) until the ranking takes taps, or until the screen shows `until`.</summary>
-    static Play Lobby(Play p, string until = L + "rankPopup/buttonStart *")
-    {
-        p.ToLobby();
-        string[] oks = { Msg + "buttonOk", L + "noticePopup/buttonOk", L + "eventPopup/buttonOk", L + "lastweekPopup/buttonClose" };
-        for (int i = 0; i < 10 && !p.Screen().Contains(until); i++)
-        {
-            string s = p.Screen();
-            string ok = Array.Find(oks, b => s.Contains(b + " *"));
-            p.Run(ok == null ? "wait 1" : "click " + ok, "wait 1");
-        }
-        Assert.Contains(until, p.Screen());
-        return p;
-    }
-
     /// <summary>Waits (at most 8 s) until the screen shows `what`.</summary>
     static void WaitFor(Play p, string what)
     {
@@ -43,13 +28,7 @@ public class FriendsAndStoresTests
         Assert.Contains(what, p.Screen());
     }
 
-    static string Label(Play p, string path)
-    {
-        Match m = Regex.Match(p.Screen(), "label  " + Regex.Escape(path) + "( \\*)?  \"([^\"]*)\"");
-        return m.Success ? m.Groups[2].Value : null;
-    }
-
-    static int Gold(Play p) { return int.Parse(Label(p, L + "myInfo/gold_n")); }
+    static int Gold(Play p) { return int.Parse(p.Label(L + "myInfo/gold_n")); }
 
     /// <summary>The path of the ranking row showing a nickname.</summary>
     static string Row(Play p, string nickname)
@@ -62,31 +41,31 @@ public class FriendsAndStoresTests
     [Fact]
     public void J18_HeartToAFriendSendsTheLineMessageAndCoolsTheButtonDown()
     {
-        using (Play ann = Lobby(new Play(Ann)))
-        using (Play p = Lobby(new Play(Me, server: ann.Server)))
+        using (Play ann = new Play(Ann).ToRanking())
+        using (Play p = new Play(Me, server: ann.Server).ToRanking())
         {
             string row = Row(p, "Ann");
             Assert.Contains(row + "/buttonSendHeart *  button_sendHeart", p.Screen());
             p.Run("click " + row + "/buttonSendHeart", "wait 0.5");
-            Assert.Equal("Send a heart to Ann?", Label(p, Msg + "label_message"));
+            Assert.Equal("Send a heart to Ann?", p.Label(Msg + "label_message"));
             string printed = p.Run("click " + Msg + "buttonYes", "wait 1");
             Assert.Contains("LINE message to 1002: Me sent you a heart!", printed);
             Assert.Contains(row + "/buttonSendHeart  button_sendHeart2", p.Screen());
-            Assert.Equal("1H0M", Label(p, row + "/label_time"));
+            Assert.Equal("1H0M", p.Label(row + "/label_time"));
         }
     }
 
     [Fact]
     public void J27_InviteListInvitesAFriendWhoDoesNotPlayAndDropsTheRow()
     {
-        using (Play p = Lobby(new Play(Me)))
+        using (Play p = new Play(Me).ToRanking())
         {
             p.Run("click " + L + "buttonInvite", "wait 1");
             string grid = L + "invitePopup/inviteGrid/grid/";
-            Assert.Equal("Invite your LINE friends and get gold.", Label(p, grid + "0/label_text"));
-            Assert.Equal("Invite Bob to play", Label(p, grid + "1/label_text"));
+            Assert.Equal("Invite your LINE friends and get gold.", p.Label(grid + "0/label_text"));
+            Assert.Equal("Invite Bob to play", p.Label(grid + "1/label_text"));
             p.Run("click " + grid + "1/buttonInvite", "wait 0.5");
-            Assert.Equal("Invite Bob to play?", Label(p, Msg + "label_message"));
+            Assert.Equal("Invite Bob to play?", p.Label(Msg + "label_message"));
             Assert.Contains("LINE message to u2001: Me invites you to play!", p.Run("click " + Msg + "buttonYes", "wait 1"));
             Assert.DoesNotContain(grid + "1/buttonInvite", p.Screen());
             // Invited: the next list leaves Bob out.
@@ -98,31 +77,31 @@ public class FriendsAndStoresTests
     [Fact]
     public void J28_MailListsHeartsReceivedAndReceivingCreditsThemAndEmptiesTheBadge()
     {
-        using (Play me = Lobby(new Play(Me)))
-        using (Play ann = Lobby(new Play(Ann, server: me.Server)))
+        using (Play me = new Play(Me).ToRanking())
+        using (Play ann = new Play(Ann, server: me.Server).ToRanking())
         {
             ann.Run("click " + Row(ann, "Me") + "/buttonSendHeart", "wait 0.5", "click " + Msg + "buttonYes", "wait 1");
-            using (Play cal = Lobby(new Play(Cal, server: me.Server)))
+            using (Play cal = new Play(Cal, server: me.Server).ToRanking())
             {
                 cal.Run("click " + Row(cal, "Me") + "/buttonSendHeart", "wait 0.5", "click " + Msg + "buttonYes", "wait 1");
-                using (Play p = Lobby(new Play(Me, server: me.Server)))
+                using (Play p = new Play(Me, server: me.Server).ToRanking())
                 {
                     string mail = L + "mailPopup/", hearts = mail + "heartDisplay/addnum";
-                    Assert.Equal("2", Label(p, L + "messageCount/label_count"));
+                    Assert.Equal("2", p.Label(L + "messageCount/label_count"));
                     p.Run("click " + L + "buttonMail", "wait 1");
-                    Assert.Contains(Label(p, mail + "mailGrid/0/label_text"), new[] { "Ann sent you a heart.", "Cal sent you a heart." });
-                    Assert.NotNull(Label(p, mail + "mailGrid/1/label_text"));
-                    Assert.Equal("MAX", Label(p, hearts));
+                    Assert.Contains(p.Label(mail + "mailGrid/0/label_text"), new[] { "Ann sent you a heart.", "Cal sent you a heart." });
+                    Assert.NotNull(p.Label(mail + "mailGrid/1/label_text"));
+                    Assert.Equal("MAX", p.Label(hearts));
                     p.Run("click " + mail + "mailGrid/0/buttonGetMail", "wait 1");
-                    Assert.Equal("+1", Label(p, hearts));
-                    Assert.Equal("1", Label(p, L + "messageCount/label_count"));
-                    Assert.NotNull(Label(p, mail + "mailGrid/0/label_text"));
+                    Assert.Equal("+1", p.Label(hearts));
+                    Assert.Equal("1", p.Label(L + "messageCount/label_count"));
+                    Assert.NotNull(p.Label(mail + "mailGrid/0/label_text"));
                     p.Run("click " + mail + "buttonReceiveAll", "wait 1");
-                    Assert.Equal("+2", Label(p, hearts));
+                    Assert.Equal("+2", p.Label(hearts));
                     Assert.DoesNotContain(mail + "mailGrid/", p.Screen());
                     Assert.DoesNotContain(L + "messageCount/label_count", p.Screen());
                     p.Run("click " + mail + "buttonClose", "wait 1", "click " + L + "buttonMail", "wait 1");
-                    Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOMESSAGE), Label(p, Msg + "label_message"));
+                    Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOMESSAGE), p.Label(Msg + "label_message"));
                 }
             }
         }
@@ -131,16 +110,16 @@ public class FriendsAndStoresTests
     [Fact]
     public void J29_GoldStoreListsBagsAndABuyIsRefusedUnlessPaid()
     {
-        using (Play p = Lobby(new Play(Me)))
+        using (Play p = new Play(Me).ToRanking())
         {
             p.Run("click " + L + "buttonGold", "wait 1");
             string store = L + "goldPopup/";
-            Assert.Equal("x17", Label(p, store + "bags0"));
-            Assert.Equal("¥100", Label(p, store + "prices0"));
-            Assert.Equal("x730", Label(p, store + "bags4"));
+            Assert.Equal("x17", p.Label(store + "bags0"));
+            Assert.Equal("¥100", p.Label(store + "prices0"));
+            Assert.Equal("x730", p.Label(store + "bags4"));
             int gold = Gold(p);
             p.Run("click " + store + "buttonBuy1", "wait 1");
-            Assert.Equal("Client action not permitted.", Label(p, Msg + "label_message"));
+            Assert.Equal("Client action not permitted.", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 1");
             Assert.Equal(gold, Gold(p));
             HSPStandIn.Paid = true;
@@ -154,19 +133,19 @@ public class FriendsAndStoresTests
     [Fact]
     public void J30_CubesBoughtWithGoldAndTooLittleGoldOffersTheGoldStore()
     {
-        using (Play p = Lobby(new Play(Me)))
+        using (Play p = new Play(Me).ToRanking())
         {
             p.Run("click " + L + "buttonMoney", "wait 1");
-            int gold = Gold(p), cubes = int.Parse(Label(p, L + "myInfo/money_n"));
+            int gold = Gold(p), cubes = int.Parse(p.Label(L + "myInfo/money_n"));
             p.Run("click " + L + "moneyPopup/buttonBuy1", "wait 0.5");
-            Assert.Equal("Purchase 1,000 Qubes.", Label(p, Msg + "label_message"));
+            Assert.Equal("Purchase 1,000 Qubes.", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonYes", "wait 1");
-            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.BUYMONEY_COMPLETE), Label(p, Msg + "label_message"));
+            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.BUYMONEY_COMPLETE), p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 2");
             Assert.Equal(gold - 1, Gold(p));
-            Assert.Equal(cubes + 1000, int.Parse(Label(p, L + "myInfo/money_n")));
+            Assert.Equal(cubes + 1000, int.Parse(p.Label(L + "myInfo/money_n")));
             p.Run("click " + L + "moneyPopup/buttonBuy5", "wait 0.5");
-            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD_TO_BUYMONEY).Replace("\n", "\\n"), Label(p, Msg + "label_message"));
+            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD_TO_BUYMONEY).Replace("\n", "\\n"), p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonYes", "wait 1");
             Assert.Contains(L + "goldPopup/buttonBuy1 *", p.Screen());
         }
@@ -175,19 +154,19 @@ public class FriendsAndStoresTests
     [Fact]
     public void J31_HeartsBoughtWithGoldAndTooLittleGoldOffersTheGoldStore()
     {
-        using (Play p = Lobby(new Play(Me)))
+        using (Play p = new Play(Me).ToRanking())
         {
             p.Run("click " + L + "rankPopup/heartDisplay/buttonHeartAdd", "wait 1");
             string store = L + "heartPopup/";
             int gold = Gold(p);
-            Assert.Equal("MAX", Label(p, store + "heartDisplay/addnum"));
+            Assert.Equal("MAX", p.Label(store + "heartDisplay/addnum"));
             p.Run("click " + store + "buttonBuy1", "wait 0.5");
-            Assert.Equal("Purchase 1 Hearts.", Label(p, Msg + "label_message"));
+            Assert.Equal("Purchase 1 Hearts.", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonYes", "wait 1");
-            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.BUYHEART_COMPLETE), Label(p, Msg + "label_message"));
+            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.BUYHEART_COMPLETE), p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 2");
             Assert.Equal(gold - 1, Gold(p));
-            Assert.Equal("+1", Label(p, store + "heartDisplay/addnum"));
+            Assert.Equal("+1", p.Label(store + "heartDisplay/addnum"));
             p.Run("click " + store + "buttonBuy5", "wait 0.5", "click " + Msg + "buttonYes", "wait 1");
             Assert.Contains(L + "goldPopup/buttonBuy1 *", p.Screen());
         }
@@ -197,22 +176,22 @@ public class FriendsAndStoresTests
     public void J32_FiftyGoldGoToAFriendWhoReceivesThemOnEnteringTheLobby()
     {
         Func<string, string> rich = d => d.Replace("\"startGold\": 10", "\"startGold\": 60");
-        using (Play ann = Lobby(new Play(Ann, operatorData: rich)))
-        using (Play p = Lobby(new Play(Me, server: ann.Server)))
+        using (Play ann = new Play(Ann, operatorData: rich).ToRanking())
+        using (Play p = new Play(Me, server: ann.Server).ToRanking())
         {
             int gold = Gold(p);
             string row = L + "giftPopup/giftGrid/grid/0/";
             p.Run("click " + L + "buttonGift", "wait 1");
-            Assert.StartsWith("Ann", Label(p, row + "label_text"));
+            Assert.StartsWith("Ann", p.Label(row + "label_text"));
             p.Run("click " + row + "buttonGift", "wait 0.5");
-            Assert.Contains("'Ann'", Label(p, Msg + "label_message"));
+            Assert.Contains("'Ann'", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonYes", "wait 1");
-            Assert.Equal(string.Format(Defines.SystemMessage(Defines.SystemEnum.GIFT_COMPLETE), "Ann").Replace("\n", "\\n"), Label(p, Msg + "label_message"));
+            Assert.Equal(string.Format(Defines.SystemMessage(Defines.SystemEnum.GIFT_COMPLETE), "Ann").Replace("\n", "\\n"), p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 2");
             Assert.Equal(gold - 50, Gold(p));
             p.Run("click " + row + "buttonGift", "wait 0.5");
-            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD_TO_GIFT).Replace("\n", "\\n"), Label(p, Msg + "label_message"));
-            using (Play again = Lobby(new Play(Ann, server: ann.Server), "\"Me sent you 50 gold.\""))
+            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD_TO_GIFT).Replace("\n", "\\n"), p.Label(Msg + "label_message"));
+            using (Play again = new Play(Ann, server: ann.Server).ToRanking("\"Me sent you 50 gold.\""))
             {
                 int before = Gold(again);
                 again.Run("click " + Msg + "buttonOk", "wait 2");
@@ -224,13 +203,13 @@ public class FriendsAndStoresTests
     [Fact]
     public void J36_AnotherMemberOnResumeReturnsToTheTitleAndLogsThatMemberIn()
     {
-        using (Play p = Lobby(new Play(Me)))
+        using (Play p = new Play(Me).ToRanking())
         {
             p.Run("pause", "wait 1");
             File.WriteAllText(HSPStandIn.DataPath, Ann);
             p.Run("resume");
             WaitFor(p, "SceneTitle/labelStatus");
-            Lobby(p);
+            p.ToRanking();
             Row(p, "Ann");
             Assert.Equal("1002", DevServer.memberNo);
         }
@@ -239,14 +218,14 @@ public class FriendsAndStoresTests
     [Fact]
     public void J27_J36_AGuestAskedToInviteIsMappedAndLoggedInAgainWithFriends()
     {
-        using (Play ann = Lobby(new Play(Ann)))
-        using (Play p = Lobby(new Play(Account(1001, "Me", true, Friend(1002, "Ann")), server: ann.Server)))
+        using (Play ann = new Play(Ann).ToRanking())
+        using (Play p = new Play(Account(1001, "Me", true, Friend(1002, "Ann")), server: ann.Server).ToRanking())
         {
             Assert.DoesNotContain("\"Ann\"", p.Screen());
             p.Run("click " + L + "buttonInvite");
             WaitFor(p, "SceneTitle/labelStatus");
             Assert.DoesNotContain(L + "invitePopup", p.Screen());
-            Lobby(p);
+            p.ToRanking();
             Row(p, "Ann");
         }
     }

@@ -20,12 +20,6 @@ public class GameTests
 
     static int Floor { get { return (Sint)Get(Gm, "floor"); } }
 
-    static string Label(Play p, string path)
-    {
-        Match m = Regex.Match(p.Screen(), "label  " + Regex.Escape(path) + "( \\*)?  \"([^\"]*)\"");
-        return m.Success ? m.Groups[2].Value : null;
-    }
-
     static bool CanDrop { get { return Gm.isGame && Gm.DropButton.active && (bool)Get(Gm, "isLandBox") && (float)(Sfloat)Get(Gm, "touchDelay") == 0f; } }
 
     static float PrevX { get { return (Sfloat)Get(Gm, "prevboxX"); } }
@@ -51,21 +45,10 @@ public class GameTests
         DropWhen(p, x => Math.Abs(x - PrevX) > 80f);
     }
 
-    /// <summary>Waits (at most 10 s) until the screen shows `what`; returns everything seen meanwhile.</summary>
-    static string WaitFor(Play p, string what)
-    {
-        string seen = "";
-        for (int i = 0; i < 40 && !seen.Contains(what); i++) { p.Run("wait 0.25"); seen += p.Screen() + "\n"; }
-        return seen;
-    }
-
-    /// <summary>Edits to the stand-in server's operator data.</summary>
-    static Func<string, string> Op(Action<JObject> edit) { return s => { JObject o = JObject.Parse(s); edit(o); return o.ToString(); }; }
-
     /// <summary>The player (1001) has played on the server before (no tutorial), then logs in and enters a game.</summary>
     static Play ServerGame(Action<JObject> edit, params int[] items)
     {
-        Play p = new Play(operatorData: Op(edit));
+        Play p = new Play(operatorData: Play.Op(edit));
         p.Played("1001", 10000, "1002");
         p.ToGame(items);
         return p;
@@ -76,7 +59,7 @@ public class GameTests
     {
         Play p = new Play(editor: true);
         p.ToGame(items);
-        WaitFor(p, Drop + " *");
+        p.Until(Drop + " *", 10f);
         return p;
     }
 
@@ -88,20 +71,20 @@ public class GameTests
             o["gameOptions"]["ITEMLV"] = "HINT:1,HEART:1,STAR:1,TIME:1,COMBO:1,SUPERSTAR:1"; }, 4, 1))
         {
             float noticeX = Gm.notice.label.transform.localPosition.x;
-            string seen = WaitFor(p, Drop + " *");
+            string seen = p.Until(Drop + " *", 10f);
             Assert.True(seen.IndexOf(G + "readyStart/ready") < seen.IndexOf(G + "readyStart/start"));
             Assert.True(seen.IndexOf(G + "readyStart/start") < seen.IndexOf(Drop + " *"));
             // The server's game notice scrolls in from the right.
-            Assert.Contains(G + "notice/label  \"Mind the wind!\"", WaitFor(p, "Mind the wind!"));
+            Assert.Contains(G + "notice/label  \"Mind the wind!\"", p.Until("Mind the wind!", 10f));
             Assert.True(Gm.notice.label.transform.localPosition.x < noticeX);
             Assert.Contains(G + "buffCombo", p.Screen());
             Assert.Equal(100, (int)Gm.combo.score);
             Assert.Equal(4, (int)(Sint)Get(Gm, "life"));
-            Assert.Equal("0", Label(p, G + "floorDisplay/display"));
+            Assert.Equal("0", p.Label(G + "floorDisplay/display"));
             Stack(p, 1);
-            Assert.Equal("1", Label(p, G + "floorDisplay/display"));
+            Assert.Equal("1", p.Label(G + "floorDisplay/display"));
             DropWhen(p, x => Math.Abs(x - PrevX) > 80f);
-            Assert.Equal("2", Label(p, G + "floorDisplay/display"));
+            Assert.Equal("2", p.Label(G + "floorDisplay/display"));
         }
     }
 
@@ -111,7 +94,7 @@ public class GameTests
         using (Play p = new Play())
         {
             p.ToGame();
-            string seen = WaitFor(p, "Now touch the screen");
+            string seen = p.Until("Now touch the screen", 10f);
             Assert.Contains(G + "talkBox/label  \"Hello", seen);
             Assert.Contains(G + "notice/label  \"Stack as high as you can!\"", seen);
             for (int i = 0; i < 9000 && Gm.isTutorial; i++)
@@ -119,13 +102,13 @@ public class GameTests
                 if (CanDrop && Math.Abs(Gm.angel.transform.position.x - PrevX) <= 10f) p.Run("press " + Drop, "release " + Drop);
                 p.Run("wait 0.03");
                 if (i % 15 == 0) seen += p.Screen() + "\n";
-                if (Gm.isTutorial) Assert.Equal("60", Label(p, G + "gameTimer/number"));
+                if (Gm.isTutorial) Assert.Equal("60", p.Label(G + "gameTimer/number"));
             }
             Assert.False(Gm.isTutorial);
             Assert.Contains("Magnet Qube", seen);
             Assert.Contains(G + "gameLife/lifeAnims2", seen);
             p.Run("wait 2");
-            Assert.True(int.Parse(Label(p, G + "gameTimer/number")) < 59);
+            Assert.True(int.Parse(p.Label(G + "gameTimer/number")) < 59);
         }
     }
 
@@ -161,7 +144,7 @@ public class GameTests
         }
     }
 
-    static int Sugar(Play p) { return int.Parse(Label(p, G + "sugarUI/number")); }
+    static int Sugar(Play p) { return int.Parse(p.Label(G + "sugarUI/number")); }
 
     [Fact]
     public void J42_ALandedBoxStacksOnTheTowerAndAMissFallsWithTheDiveBelowFloor5()
@@ -169,14 +152,14 @@ public class GameTests
         using (Play p = Game())
         {
             Stack(p, 2);
-            Assert.Equal("2", Label(p, G + "floorDisplay/display"));
+            Assert.Equal("2", p.Label(G + "floorDisplay/display"));
             Transform b0 = Gm.boxManager.boxs[0].transform, b1 = Gm.boxManager.boxs[1].transform;
             Assert.Equal(b0.position.y + 75f, b1.position.y, 1);
             Assert.True(Math.Abs(b0.position.x - b1.position.x) <= 4f);
             Miss(p);
-            string seen = WaitFor(p, G + "diveAnimation  dive");
+            string seen = p.Until(G + "diveAnimation  dive", 10f);
             Assert.Contains(G + "diveAnimation  dive", seen);
-            Assert.Equal("2", Label(p, G + "floorDisplay/display"));
+            Assert.Equal("2", p.Label(G + "floorDisplay/display"));
             Assert.False(Gm.boxManager.boxs[2].active);
         }
     }
@@ -187,13 +170,13 @@ public class GameTests
         using (Play p = Game(4))
         {
             Stack(p, 3, 10f);
-            Assert.Equal("3", Label(p, G + "combo/number"));
-            Assert.Equal("+150[FFFF00]x2[-]", Label(p, G + "combo/bonus"));
-            Assert.Equal("30500", Label(p, G + "score"));
+            Assert.Equal("3", p.Label(G + "combo/number"));
+            Assert.Equal("+150[FFFF00]x2[-]", p.Label(G + "combo/bonus"));
+            Assert.Equal("30500", p.Label(G + "score"));
             p.Run("wait 2.5");
             Stack(p, 1, 10f);
             Assert.Equal(1, Gm.combo.GetCombo());
-            Assert.Equal("40500", Label(p, G + "score"));
+            Assert.Equal("40500", p.Label(G + "score"));
         }
     }
 
@@ -221,7 +204,7 @@ public class GameTests
     static Play Seeded(string option)
     {
         Play p = ServerGame(o => { foreach (string k in new[] { "MS", "SS", "DD" }) o["gameOptions"][k] = k == option ? "40" : "0"; });
-        WaitFor(p, Drop + " *");
+        p.Until(Drop + " *", 10f);
         StackTo(p, 5);
         return p;
     }
@@ -266,10 +249,10 @@ public class GameTests
         using (Play p = Game())
         {
             p.Run("wait 3");
-            Assert.Equal("60", Label(p, G + "gameTimer/number"));
+            Assert.Equal("60", p.Label(G + "gameTimer/number"));
             Stack(p, 1);
             p.Run("wait 5");
-            Assert.Equal("55", Label(p, G + "gameTimer/number"));
+            Assert.Equal("55", p.Label(G + "gameTimer/number"));
             float end = (Sfloat)Get(Gm.gameTimer, "endTime");
             Stack(p, 1);
             float x = Gm.boxManager.boxs[1].transform.position.x;
@@ -333,7 +316,7 @@ public class GameTests
             p.Run("wait 61");
             Assert.Contains(G + "gameTimer/sprite  timegauge_item", p.Screen());
             Assert.True(Gm.isGame);
-            string seen = WaitFor(p, G + "timeUp  timeUp");
+            string seen = p.Until(G + "timeUp  timeUp", 10f);
             Assert.Contains(G + "timeUp  timeUp", seen);
             Assert.False(Gm.isGame);
         }
@@ -349,22 +332,22 @@ public class GameTests
             string s = p.Screen();
             Assert.Contains(G + "pausePopup/buttonResume *", s);
             Assert.DoesNotContain(Drop, s);
-            string t = Label(p, G + "gameTimer/number");
+            string t = p.Label(G + "gameTimer/number");
             p.Run("wait 3");
-            Assert.Equal(t, Label(p, G + "gameTimer/number"));
+            Assert.Equal(t, p.Label(G + "gameTimer/number"));
             p.Run("click " + G + "pausePopup/buttonResume", "wait 2.1");
-            Assert.NotEqual(t, Label(p, G + "gameTimer/number"));
+            Assert.NotEqual(t, p.Label(G + "gameTimer/number"));
             p.Run("key Escape");
             Assert.Contains(G + "pausePopup/buttonRestart *", p.Screen());
             p.Run("click " + G + "pausePopup/buttonRestart");
-            Assert.Contains("SceneLobby/lobbyManager/itemPopup/buttonStart *", WaitFor(p, "itemPopup/buttonStart *"));
+            Assert.Contains("SceneLobby/lobbyManager/itemPopup/buttonStart *", p.Until("itemPopup/buttonStart *", 10f));
             p.Run("click SceneLobby/lobbyManager/itemPopup/buttonStart");
-            WaitFor(p, Drop + " *");
+            p.Until(Drop + " *", 10f);
             Stack(p, 1);
             p.Run("pause", "resume");
             Assert.Contains(G + "pausePopup/buttonExit *", p.Screen());
             p.Run("click " + G + "pausePopup/buttonExit");
-            string lobby = WaitFor(p, "rankPopup/buttonStart *");
+            string lobby = p.Until("rankPopup/buttonStart *", 10f);
             Assert.Contains("SceneLobby/lobbyManager/rankPopup/buttonStart *", lobby);
             Assert.DoesNotContain("itemPopup/buttonStart *", p.Screen());
         }

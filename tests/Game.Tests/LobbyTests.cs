@@ -18,20 +18,6 @@ public class LobbyTests
         "{\"memberNo\":1002,\"mid\":\"u1002\",\"name\":\"Ann\",\"photoUrl\":\"\"},{\"memberNo\":1003,\"mid\":\"u1003\",\"name\":\"Ren\",\"photoUrl\":\"\"}," +
         "{\"memberNo\":1004,\"mid\":\"u1004\",\"name\":\"Kai\",\"photoUrl\":\"\"},{\"memberNo\":-1,\"mid\":\"u2001\",\"name\":\"Bob\",\"photoUrl\":\"\"}]}";
 
-    static Func<string, string> Op(Action<JObject> edit)
-    {
-        return s => { JObject o = JObject.Parse(s); edit(o); return o.ToString(); };
-    }
-
-    // The text a label shows now, or null when it is not on screen.
-    static string Label(Play p, string path)
-    {
-        foreach (string line in p.Screen().Split('\n'))
-            if (line.StartsWith("label  " + path + "  \"") || line.StartsWith("label  " + path + " *  \""))
-                return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-        return null;
-    }
-
     static bool Tappable(Play p, string path) { return p.Screen().Contains(path + " *"); }
 
     // Taps OK through the start-up queue as a player would (up to the popup whose button is `until`); returns what each popup said, in order.
@@ -45,18 +31,10 @@ public class LobbyTests
             int i = 0;
             while (i < popups.GetLength(0) && !Tappable(p, popups[i, 0])) i++;
             if (i == popups.GetLength(0)) break;
-            seen.Add(popups[i, 1] == null ? "LASTWEEK" : Label(p, popups[i, 1]));
+            seen.Add(popups[i, 1] == null ? "LASTWEEK" : p.Label(popups[i, 1]));
             p.Run("click " + popups[i, 0], "wait 1");
         }
         return seen;
-    }
-
-    static Play ToRanking(Play p)
-    {
-        p.ToLobby();
-        Queue(p);
-        Assert.True(Tappable(p, L + "rankPopup/buttonStart"));
-        return p;
     }
 
     [Fact]
@@ -66,21 +44,21 @@ public class LobbyTests
         {
             string ann = p.Played("1002", 100, "1001");
             p.Call("game", new { cmd = "ToS_SENDLIFE", userId = "1002", accessToken = ann, friendId = "1001", winning = "N" });
-            ToRanking(p);
-            Assert.Equal("1", Label(p, L + "myInfo/_level"));
-            Assert.Equal("0%", Label(p, L + "myInfo/_exp"));
-            Assert.Equal("15", Label(p, L + "myInfo/gold_n"));
-            Assert.Equal("3000", Label(p, L + "myInfo/money_n"));
-            Assert.Equal("1", Label(p, L + "messageCount/label_count"));
+            p.ToRanking();
+            Assert.Equal("1", p.Label(L + "myInfo/_level"));
+            Assert.Equal("0%", p.Label(L + "myInfo/_exp"));
+            Assert.Equal("15", p.Label(L + "myInfo/gold_n"));
+            Assert.Equal("3000", p.Label(L + "myInfo/money_n"));
+            Assert.Equal("1", p.Label(L + "messageCount/label_count"));
             Assert.True(Tappable(p, L + "buttonEvent"));
             // Only the ranking is up: every other popup is put away.
             Assert.DoesNotContain(L + "itemPopup/", p.Screen());
             Assert.DoesNotContain(L + "optionPopup/", p.Screen());
         }
-        using (var p = new Play(operatorData: Op(o => o["eventPopup"] = "")))
+        using (var p = new Play(operatorData: Play.Op(o => o["eventPopup"] = "")))
         {
-            ToRanking(p);
-            Assert.Null(Label(p, L + "messageCount/label_count"));
+            p.ToRanking();
+            Assert.Null(p.Label(L + "messageCount/label_count"));
             Assert.False(Tappable(p, L + "buttonEvent"));
         }
     }
@@ -102,31 +80,31 @@ public class LobbyTests
     [Fact]
     public void J13_NoticeShowsAndItsLinkOpensOnOk()
     {
-        using (var p = new Play(operatorData: Op(o => o["notice"] = "0@http://notice.example/news@Big news today")))
+        using (var p = new Play(operatorData: Play.Op(o => o["notice"] = "0@http://notice.example/news@Big news today")))
         {
             p.ToLobby();
             p.Run("click " + Msg + "buttonOk", "wait 1");
-            Assert.Equal("Big news today", Label(p, L + "noticePopup/labelNotice"));
+            Assert.Equal("Big news today", p.Label(L + "noticePopup/labelNotice"));
             string printed = p.Run("click " + L + "noticePopup/buttonOk", "wait 1");
             Assert.Contains("OpenURL http://notice.example/news", printed);
-            Assert.Null(Label(p, L + "noticePopup/labelNotice"));
+            Assert.Null(p.Label(L + "noticePopup/labelNotice"));
         }
     }
 
     [Fact]
     public void J14_EventShowsOnceADayInMode1AndFromItsButton()
     {
-        using (var p = new Play(operatorData: Op(o => o["eventPopup"] = "1@http://event.example/?u=@Invite and win")))
+        using (var p = new Play(operatorData: Play.Op(o => o["eventPopup"] = "1@http://event.example/?u=@Invite and win")))
         {
             // Already seen today: the queue skips it, the event button still opens it.
             PlayerPrefs.SetInt(OptionConfig.EVENT_DATE + "1001", DateTime.Now.Day);
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "buttonEvent", "wait 1");
-            Assert.Equal("Invite and win", Label(p, L + "eventPopup/labelNotice"));
+            Assert.Equal("Invite and win", p.Label(L + "eventPopup/labelNotice"));
             Assert.Contains("OpenURL http://event.example/?u=1001", p.Run("click " + L + "eventPopup/buttonOk", "wait 1"));
             Assert.True(Tappable(p, L + "rankPopup/buttonStart"));
         }
-        using (var p = new Play(operatorData: Op(o => o["eventPopup"] = "1@http://event.example/?u=@Invite and win")))
+        using (var p = new Play(operatorData: Play.Op(o => o["eventPopup"] = "1@http://event.example/?u=@Invite and win")))
         {
             p.ToLobby();
             Assert.Contains("Invite and win", Queue(p));
@@ -137,10 +115,10 @@ public class LobbyTests
     [Fact]
     public void J14_ImageEventDownloadsItsPictureAndOkOpensItsLink()
     {
-        using (var p = new Play(operatorData: Op(o => o["eventPopup"] = "3@{server}image/event.png@http://event.example/page")))
+        using (var p = new Play(operatorData: Play.Op(o => o["eventPopup"] = "3@{server}image/event.png@http://event.example/page")))
         {
             PlayerPrefs.SetInt(OptionConfig.EVENT_DATE + "1001", DateTime.Now.Day);
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "buttonEvent", "wait 1");
             // The server's blank 600x300 picture, drawn 530 high.
             Assert.Contains("texture " + L + "eventPopup/imageLoader  600x300 at 1060x530", p.Screen());
@@ -162,9 +140,9 @@ public class LobbyTests
             List<string> seen = Queue(p, L + "lastweekPopup/buttonClose");
             Assert.Equal("A new week has begun!", seen[seen.Count - 1]);
             string g = L + "lastweekPopup/lastweekGrid/grid/";
-            Assert.Equal("Ann", Label(p, g + "0/label_nickname"));
-            Assert.Equal("5,000", Label(p, g + "0/label_score"));
-            Assert.Equal("Me", Label(p, g + "1/label_nickname"));
+            Assert.Equal("Ann", p.Label(g + "0/label_nickname"));
+            Assert.Equal("5,000", p.Label(g + "0/label_score"));
+            Assert.Equal("Me", p.Label(g + "1/label_nickname"));
             Assert.Contains(g + "1/board  ranking bg2_1", p.Screen());
             Assert.DoesNotContain("Ren", p.Screen());
             Assert.Equal("LASTWEEK", Queue(p)[0]);
@@ -175,7 +153,7 @@ public class LobbyTests
     [Fact]
     public void J16_GoldGiftsAreOfferedAndAcceptedOneByOne()
     {
-        using (var p = new Play(Friends, Op(o => o["rules"]["startGold"] = 100)))
+        using (var p = new Play(Friends, Play.Op(o => o["rules"]["startGold"] = 100)))
         {
             string ann = p.Played("1002", 100, "1001");
             p.Call("game", new { cmd = "ToS_GIFTGOLDTO", userId = "1002", accessToken = ann, friendId = "1001", giftItem = "GOLD" });
@@ -183,7 +161,7 @@ public class LobbyTests
             List<string> seen = Queue(p);
             Assert.Contains("Welcome! Here are 5 gold.", seen);
             Assert.Contains("Ann sent you 50 gold.", seen);
-            Assert.Equal("155", Label(p, L + "myInfo/gold_n"));
+            Assert.Equal("155", p.Label(L + "myInfo/gold_n"));
             Assert.Equal(155, GAME_DATA.gold);
         }
     }
@@ -197,25 +175,25 @@ public class LobbyTests
             p.Played("1001", 3000, "1002", "1003", "1004");
             p.Played("1002", 5000, "1001");
             p.Played("1003", 800, "1001");
-            ToRanking(p);
+            p.ToRanking();
             string g = L + "rankPopup/rankGrid/grid/";
             string[] names = { "Ann", "Me", "Ren", "Kai" }, scores = { "5,000", "3,000", "800", "No Score" };
             for (int i = 0; i < 4; i++)
             {
-                Assert.Equal(names[i], Label(p, g + i + "/label_nickname"));
-                Assert.Equal(scores[i], Label(p, g + i + "/label_score"));
+                Assert.Equal(names[i], p.Label(g + i + "/label_nickname"));
+                Assert.Equal(scores[i], p.Label(g + i + "/label_score"));
             }
-            Assert.Equal("1", Label(p, g + "0/label_toprank"));
-            Assert.Equal("3", Label(p, g + "2/label_toprank"));
-            Assert.Null(Label(p, g + "3/label_toprank"));
-            Assert.Equal("4", Label(p, g + "3/label_rank"));
+            Assert.Equal("1", p.Label(g + "0/label_toprank"));
+            Assert.Equal("3", p.Label(g + "2/label_toprank"));
+            Assert.Null(p.Label(g + "3/label_toprank"));
+            Assert.Equal("4", p.Label(g + "3/label_rank"));
             // The own row has no heart button; the invite row closes the list.
             Assert.Contains(g + "1/board  ranking bg2_1", p.Screen());
             Assert.False(Tappable(p, g + "1/buttonSendHeart"));
             Assert.True(Tappable(p, g + "0/buttonSendHeart"));
             Assert.True(Tappable(p, g + "4/buttonAddFriend"));
             // The server's clock stands two and a half hours before the weekly reset (Monday 00:00 UTC).
-            Assert.Matches(@"^02H +(29|30)M +\d\dS$", Label(p, L + "rankPopup/remainTime"));
+            Assert.Matches(@"^02H +(29|30)M +\d\dS$", p.Label(L + "rankPopup/remainTime"));
         }
     }
 
@@ -223,20 +201,20 @@ public class LobbyTests
     public void J19_HeartsRefillOnTheTimerAndPlusOpensTheHeartStore()
     {
         DateTime now = DateTime.UtcNow;
-        using (var p = new Play(operatorData: Op(o => { o["rules"]["startLife"] = 3; o["rules"]["lifeSeconds"] = 1; }),
+        using (var p = new Play(operatorData: Play.Op(o => { o["rules"]["startLife"] = 3; o["rules"]["lifeSeconds"] = 1; }),
             before: s => s.Clock = () => now))
         {
-            ToRanking(p);
+            p.ToRanking();
             string h = L + "rankPopup/heartDisplay/";
             Assert.Contains(h + "heart2  ", p.Screen());
             Assert.DoesNotContain(h + "heart3  ", p.Screen());
-            Assert.Matches(@"^00:0[01]$", Label(p, h + "addnum"));
+            Assert.Matches(@"^00:0[01]$", p.Label(h + "addnum"));
             // The countdown runs on the device's clock; once it is out the lobby asks the server (LIFETICK).
             now = now.AddSeconds(5);
             System.Threading.Thread.Sleep(2100);
             p.Run("wait 2");
             Assert.Equal(5, GAME_DATA.life);
-            Assert.Equal("MAX", Label(p, h + "addnum"));
+            Assert.Equal("MAX", p.Label(h + "addnum"));
             p.Run("click " + h + "buttonHeartAdd", "wait 1");
             Assert.True(Tappable(p, L + "heartPopup/buttonBuy1"));
         }
@@ -245,9 +223,9 @@ public class LobbyTests
     [Fact]
     public void J20_ItemsEquipUpToThreePlusSpecialAndThePreviewFollows()
     {
-        using (var p = new Play(operatorData: Op(o => o["gameOptions"]["ITEMLV"] = "HINT:1,HEART:1,STAR:1,TIME:1,COMBO:1,SUPERSTAR:1")))
+        using (var p = new Play(operatorData: Play.Op(o => o["gameOptions"]["ITEMLV"] = "HINT:1,HEART:1,STAR:1,TIME:1,COMBO:1,SUPERSTAR:1")))
         {
-            ToRanking(p);
+            p.ToRanking();
             string i = L + "itemPopup/";
             p.Run("click " + L + "rankPopup/buttonStart", "wait 1");
             foreach (int n in new[] { 0, 1, 2, 3, 5 }) p.Run("click " + i + "ListItems" + n + "/button", "wait 0.5");
@@ -256,18 +234,18 @@ public class LobbyTests
             Assert.Contains(i + "ListItems3/icon  item_04\n", p.Screen() + "\n");
             Assert.Contains(i + "ListItems5/icon  item_06G", p.Screen());
             p.Run("wait 2");
-            Assert.Equal((3000 - 300 - 500 - 800).ToString(), Label(p, L + "myInfo/money_n"));
-            Assert.Equal((15 - 3).ToString(), Label(p, L + "myInfo/gold_n"));
+            Assert.Equal((3000 - 300 - 500 - 800).ToString(), p.Label(L + "myInfo/money_n"));
+            Assert.Equal((15 - 3).ToString(), p.Label(L + "myInfo/gold_n"));
             // Tapping an equipped slot takes the item off again.
             p.Run("click " + i + "equipItems0/button", "wait 2");
             Assert.Contains(i + "ListItems0/icon  item_01\n", p.Screen() + "\n");
-            Assert.Equal((3000 - 500 - 800).ToString(), Label(p, L + "myInfo/money_n"));
+            Assert.Equal((3000 - 500 - 800).ToString(), p.Label(L + "myInfo/money_n"));
         }
         using (var p = new Play())
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "rankPopup/buttonStart", "wait 1");
-            Assert.Equal("Lv.2", Label(p, L + "itemPopup/ListItems1/level"));
+            Assert.Equal("Lv.2", p.Label(L + "itemPopup/ListItems1/level"));
             Assert.False(Tappable(p, L + "itemPopup/ListItems1/button"));
         }
     }
@@ -277,7 +255,7 @@ public class LobbyTests
     {
         using (var p = new Play())
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "rankPopup/buttonStart", "wait 1", "click " + L + "itemPopup/ListItems0/button", "wait 0.5",
                 "click " + L + "itemPopup/buttonStart", "wait 0.3");
             Assert.Contains(L + "heartAnim/heart", p.Screen());
@@ -292,25 +270,25 @@ public class LobbyTests
     [Fact]
     public void J21_ShortOfCubesOrGoldAsksToBuyThem()
     {
-        using (var p = new Play(operatorData: Op(o => o["rules"]["startMoney"] = 100)))
+        using (var p = new Play(operatorData: Play.Op(o => o["rules"]["startMoney"] = 100)))
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "rankPopup/buttonStart", "wait 1", "click " + L + "itemPopup/ListItems0/button", "wait 0.5",
                 "click " + L + "itemPopup/buttonStart", "wait 1");
-            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOMONEY).Replace("\n", "\\n"), Label(p, Msg + "label_message"));
+            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOMONEY).Replace("\n", "\\n"), p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 1");
             Assert.True(Tappable(p, L + "moneyPopup/buttonBuy1"));
         }
-        using (var p = new Play(operatorData: Op(o =>
+        using (var p = new Play(operatorData: Play.Op(o =>
         {
             o["rules"]["startGold"] = 2; o["systemGifts"] = new JObject();
             o["gameOptions"]["ITEMLV"] = "HINT:1,HEART:1,STAR:1,TIME:1,COMBO:1,SUPERSTAR:1";
         })))
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "rankPopup/buttonStart", "wait 1", "click " + L + "itemPopup/ListItems5/button", "wait 0.5",
                 "click " + L + "itemPopup/buttonStart", "wait 1");
-            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD).Replace("\n", "\\n"), Label(p, Msg + "label_message"));
+            Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD).Replace("\n", "\\n"), p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 1");
             Assert.True(Tappable(p, L + "goldPopup/buttonBuy1"));
             Assert.Equal(5, GAME_DATA.life);
@@ -320,11 +298,11 @@ public class LobbyTests
     [Fact]
     public void J22_NoHeartsShowsHowToGetThem()
     {
-        using (var p = new Play(operatorData: Op(o => o["rules"]["startLife"] = 0)))
+        using (var p = new Play(operatorData: Play.Op(o => o["rules"]["startLife"] = 0)))
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "rankPopup/buttonStart", "wait 1", "click " + L + "itemPopup/buttonStart", "wait 1");
-            Assert.Equal(Defines.HeartWant[0], Label(p, L + "heartmsgPopup/labels0"));
+            Assert.Equal(Defines.HeartWant[0], p.Label(L + "heartmsgPopup/labels0"));
             Assert.True(Tappable(p, L + "heartmsgPopup/buttonHeartStore"));
             p.Run("click " + L + "heartmsgPopup/buttonExit", "wait 1");
             Assert.True(Tappable(p, L + "itemPopup/buttonStart"));
@@ -336,17 +314,17 @@ public class LobbyTests
     {
         using (var p = new Play())
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "buttonOption", "wait 1");
-            Assert.Equal("Current Version : 1.0.0", Label(p, L + "optionPopup/label1"));
-            Assert.Null(Label(p, L + "optionPopup/label2"));
+            Assert.Equal("Current Version : 1.0.0", p.Label(L + "optionPopup/label1"));
+            Assert.Null(p.Label(L + "optionPopup/label2"));
         }
         using (var p = new Play(language: SystemLanguage.Japanese))
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "buttonOption", "wait 1");
-            Assert.Contains("無償 : 15", Label(p, L + "optionPopup/label2"));
-            Assert.Contains("無償 : 3000", Label(p, L + "optionPopup/label2"));
+            Assert.Contains("無償 : 15", p.Label(L + "optionPopup/label2"));
+            Assert.Contains("無償 : 3000", p.Label(L + "optionPopup/label2"));
         }
     }
 
@@ -355,7 +333,7 @@ public class LobbyTests
     {
         using (var p = new Play())
         {
-            ToRanking(p);
+            p.ToRanking();
             string o = L + "optionPopup/";
             p.Run("click " + L + "buttonOption", "wait 1", "click " + o + "checkMusic", "wait 0.5");
             AudioSource[] ch = SoundControl.instance.GetComponents<AudioSource>();
@@ -377,7 +355,7 @@ public class LobbyTests
     {
         using (var p = new Play())
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Run("click " + L + "buttonOption", "wait 1");
             Assert.Contains("LINE webview " + Defines.URL_NEWS, p.Run("click " + L + "optionPopup/buttonNews", "wait 0.5"));
             Assert.Contains("LINE webview " + Defines.URL_HELP, p.Run("click " + L + "optionPopup/buttonHelp", "wait 0.5"));
@@ -389,10 +367,10 @@ public class LobbyTests
     {
         using (var p = new Play())
         {
-            ToRanking(p);
+            p.ToRanking();
             p.Server.Stop();
             p.Run("click " + L + "buttonOption", "wait 3");
-            Assert.Equal("Internet environment unstable.\\nReconnecting.", Label(p, Msg + "label_message"));
+            Assert.Equal("Internet environment unstable.\\nReconnecting.", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 3");
             Assert.Contains("SceneTitle/", p.Screen());
             Assert.DoesNotContain("SceneLobby/", p.Screen());

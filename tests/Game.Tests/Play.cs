@@ -3,7 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
+using Xunit;
 
 public sealed class Play : IDisposable
 {
@@ -79,6 +82,43 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    /// <summary>Logs in and answers the start-up popups (first visit, notice, event, gifts, last week) until the ranking takes taps, or until the screen shows `until`.</summary>
+    public Play ToRanking(string until = "SceneLobby/lobbyManager/rankPopup/buttonStart *")
+    {
+        ToLobby();
+        const string lobby = "SceneLobby/lobbyManager/";
+        string[] oks = { "SceneManager/messagePopup/buttonOk", lobby + "noticePopup/buttonOk", lobby + "eventPopup/buttonOk", lobby + "lastweekPopup/buttonClose" };
+        for (int i = 0; i < 10 && !Screen().Contains(until); i++)
+        {
+            string s = Screen();
+            string ok = Array.Find(oks, b => s.Contains(b + " *"));
+            Run(ok == null ? "wait 1" : "click " + ok, "wait 1");
+        }
+        Assert.Contains(until, Screen());
+        return this;
+    }
+
+    /// <summary>The text a label shows now, or null when it is not on screen.</summary>
+    public string Label(string path)
+    {
+        Match m = Regex.Match(Screen(), "label  " + Regex.Escape(path) + "( \\*)?  \"([^\"]*)\"");
+        return m.Success ? m.Groups[2].Value : null;
+    }
+
+    /// <summary>Runs game time until the screen shows `what` (at most `seconds`); returns the screens seen, a blank line between them.</summary>
+    public string Until(string what, float seconds = 90f)
+    {
+        string seen = "";
+        for (float t = 0; t < seconds && !seen.Contains(what); t += 0.25f) { Run("wait 0.25"); seen += Screen() + "\n\n"; }
+        return seen;
+    }
+
+    /// <summary>An edit of the server's operator data, for the constructor's operatorData.</summary>
+    public static Func<string, string> Op(Action<JObject> edit)
+    {
+        return s => { JObject o = JObject.Parse(s); edit(o); return o.ToString(); };
+    }
+
     /// <summary>
     /// From the lobby: taps away the startup popups, opens the items from the ranking, equips the
     /// item popup's ListItems of the given indexes (0 HINT .. 5 SUPERSTAR), starts a game and waits
@@ -86,16 +126,8 @@ public sealed class Play : IDisposable
     /// </summary>
     public Play ToGame(params int[] items)
     {
-        ToLobby();
+        ToRanking();
         const string lobby = "SceneLobby/lobbyManager/";
-        for (int i = 0; i < 10; i++)
-        {
-            string s = Screen(), tap = null;
-            foreach (string b in new[] { "SceneManager/messagePopup/buttonOk", lobby + "noticePopup/buttonOk", lobby + "eventPopup/buttonOk" })
-                if (s.Contains(b + " *")) { tap = b; break; }
-            if (tap == null) break;
-            Run("click " + tap, "wait 1");
-        }
         Run("click " + lobby + "rankPopup/buttonStart", "wait 1");
         foreach (int i in items) Run("click " + lobby + "itemPopup/ListItems" + i + "/button", "wait 0.2");
         Run("click " + lobby + "itemPopup/buttonStart");

@@ -16,12 +16,6 @@ public class ResultTests
         return p.ToGame(items);
     }
 
-    static string Label(Play p, string path)
-    {
-        Match m = Regex.Match(p.Screen(), "label  " + Regex.Escape(path) + "( \\*)?  \"([^\"]*)\"");
-        return m.Success ? m.Groups[2].Value : null;
-    }
-
     static float BoxX { get { return GameManager.Instance.angel.box.transform.position.x; } }
 
     static float tower;
@@ -31,7 +25,7 @@ public class ResultTests
     {
         for (int n = 0; n < boxes; n++)
         {
-            bool first = Label(p, G + "floorDisplay/display") == "0";
+            bool first = p.Label(G + "floorDisplay/display") == "0";
             DropWhen(p, x => first || Mathf.Abs(x - tower) < 4f);
             if (first) tower = BoxX;
             p.Run("click " + Drop, "wait 1");
@@ -53,14 +47,6 @@ public class ResultTests
         for (int i = 0; i < 300 && !(p.Screen().Contains(Drop + " *") && at(BoxX)); i++) p.Run("wait 0.0333");
     }
 
-    /// <summary>Runs game time until the screen shows `what` (at most `seconds`); returns the screens seen.</summary>
-    static string Until(Play p, string what, float seconds = 90f)
-    {
-        string seen = "";
-        for (float t = 0; t < seconds && !seen.Contains(what); t += 0.25f) { p.Run("wait 0.25"); seen += p.Screen() + "\n\n"; }
-        return seen;
-    }
-
     [Fact]
     public void J52_TheResultGoesToTheServerAndTheLobbyFadesIn()
     {
@@ -70,8 +56,8 @@ public class ResultTests
             Game(p, 10000);
             Stack(p, 5);
             p.Run("wait 2");
-            string score = Label(p, G + "score"), sugar = Label(p, G + "sugarUI/number");
-            string seen = Until(p, Result + "buttonExit *");
+            string score = p.Label(G + "score"), sugar = p.Label(G + "sugarUI/number");
+            string seen = p.Until(Result + "buttonExit *");
             Assert.Contains(seen.Split("\n\n"), s => s.Contains("SceneManager/blackWindow/sprite  black (alpha") && s.Contains("SceneLobby/"));
             // FINISH reached the server: the player's recent score and the sugar, as cubes, are the server's now.
             string me = (string)p.Call("auth", new { cmd = "ToS_AUTH", userId = "1001", kakaoToken = "t", friends = new[] { "1002" } })["accessToken"];
@@ -107,14 +93,14 @@ public class ResultTests
                 }
                 catch (System.Exception) { } // closed
             }) { IsBackground = true }.Start();
-            string seen = Until(p, Msg + "buttonOk *");
+            string seen = p.Until(Msg + "buttonOk *");
             down.Close();
             Assert.Contains(Msg + "buttonOk *", seen);
             Assert.Equal(2, finishes); // the first failure is retried on its own, the second asks
             Assert.DoesNotContain("SceneLobby/", p.Screen());
             p.Server.Start(new System.Uri(p.Server.Url).Port);
             p.Run("click " + Msg + "buttonOk");
-            Assert.Contains(Result + "buttonExit *", Until(p, Result + "buttonExit *", 10f));
+            Assert.Contains(Result + "buttonExit *", p.Until(Result + "buttonExit *", 10f));
         }
     }
 
@@ -125,15 +111,15 @@ public class ResultTests
         {
             Game(p, 10000);
             Stack(p, 3);
-            string score = Label(p, G + "score"), sugar = Label(p, G + "sugarUI/number");
-            string seen = Until(p, Result + "buttonExit *");
-            Assert.Equal("0", Label(p, Result + "scoreui"));
+            string score = p.Label(G + "score"), sugar = p.Label(G + "sugarUI/number");
+            string seen = p.Until(Result + "buttonExit *");
+            Assert.Equal("0", p.Label(Result + "scoreui"));
             seen += p.Run("wait 1") + p.Screen();
-            Assert.Equal(score, Label(p, Result + "scoreui"));
-            Assert.Equal(int.Parse(score).ToString("#,###,###"), Label(p, Result + "label_best"));
-            Assert.Equal("0", Label(p, Result + "label_bonus"));
-            Assert.Equal((int.Parse(score) / 1000).ToString(), Label(p, Result + "label_exp"));
-            Assert.Equal(sugar, Label(p, Result + "label_gold"));
+            Assert.Equal(score, p.Label(Result + "scoreui"));
+            Assert.Equal(int.Parse(score).ToString("#,###,###"), p.Label(Result + "label_best"));
+            Assert.Equal("0", p.Label(Result + "label_bonus"));
+            Assert.Equal((int.Parse(score) / 1000).ToString(), p.Label(Result + "label_exp"));
+            Assert.Equal(sugar, p.Label(Result + "label_gold"));
             Assert.Matches("title_name  result_bestScore \\(alpha 0\\.[0-8]", p.Screen() + p.Run("wait 0.3") + p.Screen());
         }
     }
@@ -145,11 +131,11 @@ public class ResultTests
         {
             Game(p, 90000);
             Stack(p, 3);
-            Until(p, Result + "buttonExit *");
+            p.Until(Result + "buttonExit *");
             p.Run("wait 1", "click " + Result + "buttonExit", "wait 1.5");
-            Assert.Equal("2", Label(p, Lobby + "levelupPopup/ui_level"));
-            Assert.Equal("1%", Label(p, Lobby + "levelupPopup/bonuspercent"));
-            Assert.Equal("2", Label(p, Lobby + "levelupPopup/bonus2"));
+            Assert.Equal("2", p.Label(Lobby + "levelupPopup/ui_level"));
+            Assert.Equal("1%", p.Label(Lobby + "levelupPopup/bonuspercent"));
+            Assert.Equal("2", p.Label(Lobby + "levelupPopup/bonus2"));
             p.Run("click " + Lobby + "levelupPopup/buttonConfirm", "wait 1");
             Assert.Contains(Lobby + "itemPopup/buttonStart *", p.Screen());
         }
@@ -163,10 +149,10 @@ public class ResultTests
             string ann = p.Played("1002", 20000, "1001");
             Game(p, 10000);
             Stack(p, 3);
-            Until(p, Result + "buttonExit *");
+            p.Until(Result + "buttonExit *");
             p.Run("wait 1", "click " + Result + "buttonExit", "wait 2");
-            Assert.Equal("Ann", Label(p, Lobby + "rankupPopup/ui_nickname1"));
-            Assert.Equal("20,000", Label(p, Lobby + "rankupPopup/ui_score1"));
+            Assert.Equal("Ann", p.Label(Lobby + "rankupPopup/ui_nickname1"));
+            Assert.Equal("20,000", p.Label(Lobby + "rankupPopup/ui_score1"));
             p.Run("click " + Lobby + "rankupPopup/buttonSendHeart", "wait 0.5", "click " + Msg + "buttonYes", "wait 1");
             Assert.Contains(Msg + "buttonOk *", p.Screen());
             p.Run("click " + Msg + "buttonOk", "wait 1");
@@ -181,7 +167,7 @@ public class ResultTests
         Game(p, 10000, 0);
         Stack(p, 10);
         for (int i = 0; i < 10 && p.Screen().Contains(Drop + " *"); i++) Miss(p, 1);
-        Until(p, Result + "buttonExit *");
+        p.Until(Result + "buttonExit *");
         p.Run("wait 1", "click " + Result + "buttonExit", "wait 1.5");
         if (p.Screen().Contains(Lobby + "levelupPopup/buttonConfirm *")) p.Run("click " + Lobby + "levelupPopup/buttonConfirm", "wait 1");
         return p;
@@ -192,8 +178,8 @@ public class ResultTests
     {
         using (Play p = LostByLives(new Play()))
         {
-            Assert.Equal("300", Label(p, Lobby + "itemDiscountPopup/orgPriceLabel"));
-            Assert.Equal("150!", Label(p, Lobby + "itemDiscountPopup/salePriceLabel"));
+            Assert.Equal("300", p.Label(Lobby + "itemDiscountPopup/orgPriceLabel"));
+            Assert.Equal("150!", p.Label(Lobby + "itemDiscountPopup/salePriceLabel"));
             p.Run("click " + Lobby + "itemDiscountPopup/buttonStart", "wait 1");
             string s = p.Screen();
             Assert.Contains(Lobby + "itemPopup/buttonStart *", s);
@@ -205,7 +191,7 @@ public class ResultTests
             string s = p.Screen();
             Assert.Contains(Lobby + "itemPopup/buttonStart *", s);
             Assert.Contains(Lobby + "itemPopup/ListItems0/button *", s);
-            Assert.Equal(Defines.ListItems[6].Replace("\n", "\\n"), Label(p, Lobby + "itemPopup/label"));
+            Assert.Equal(Defines.ListItems[6].Replace("\n", "\\n"), p.Label(Lobby + "itemPopup/label"));
         }
     }
 
@@ -216,16 +202,16 @@ public class ResultTests
         {
             Game(p, 10000);
             Stack(p, 10);
-            Until(p, G + "itemRebirthPopup/buttonStart *");
+            p.Until(G + "itemRebirthPopup/buttonStart *");
             p.Run("click " + G + "itemRebirthPopup/buttonStart");
-            string seen = Until(p, Drop + " *", 5f);
+            string seen = p.Until(Drop + " *", 5f);
             // The 3-2-1's frames, each in turn (the placeholder atlas names them count1..count3 in play order).
             Assert.Matches(new Regex("spriteanim  count1\n.*spriteanim  count2\n.*spriteanim  count3\n", RegexOptions.Singleline), seen);
-            Assert.InRange(int.Parse(Label(p, G + "gameTimer/number")), 4, 5);
+            Assert.InRange(int.Parse(p.Label(G + "gameTimer/number")), 4, 5);
             Assert.Contains("gameTimer/sprite  timegauge_item", p.Screen());
-            Until(p, Result + "buttonExit *");
+            p.Until(Result + "buttonExit *");
             p.Run("wait 2");
-            Assert.Equal((15 - 5 + 2 * (int.Parse(Label(p, Lobby + "myInfo/_level")) - 1)).ToString(), Label(p, Lobby + "myInfo/gold_n"));
+            Assert.Equal((15 - 5 + 2 * (int.Parse(p.Label(Lobby + "myInfo/_level")) - 1)).ToString(), p.Label(Lobby + "myInfo/gold_n"));
         }
     }
 
@@ -241,14 +227,14 @@ public class ResultTests
                 p.Call("game", new { cmd = "ToS_BUYMONEY", userId = "1001", accessToken = me, moneyCount = cubes });
             p.ToGame();
             Stack(p, 10);
-            Until(p, G + "itemRebirthPopup/buttonStart *");
+            p.Until(G + "itemRebirthPopup/buttonStart *");
             p.Run("click " + G + "itemRebirthPopup/buttonStart", "wait 0.5");
-            Assert.Contains("Gold", Label(p, Msg + "label_message"));
+            Assert.Contains("Gold", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 0.5", "click " + G + "goldPopup/buttonBuy1", "wait 0.5");
-            Assert.Equal("Client action not permitted.", Label(p, Msg + "label_message"));
+            Assert.Equal("Client action not permitted.", p.Label(Msg + "label_message"));
             p.Run("click " + Msg + "buttonOk", "wait 0.5", "click " + G + "goldPopup/buttonClose", "wait 0.5");
             p.Run("click " + G + "itemRebirthPopup/buttonClose");
-            Assert.Contains(Result + "buttonExit *", Until(p, Result + "buttonExit *", 20f));
+            Assert.Contains(Result + "buttonExit *", p.Until(Result + "buttonExit *", 20f));
         }
     }
 
@@ -259,13 +245,13 @@ public class ResultTests
         {
             Game(p, 85000000);
             Stack(p, 4);
-            int score = int.Parse(Label(p, G + "score"));
-            string seen = Until(p, "SceneLobby/");
+            int score = int.Parse(p.Label(G + "score"));
+            string seen = p.Until("SceneLobby/");
             int total = (int)(score + score * 30 * 0.01f);
             Assert.Contains("floorDisplay/display  \"5\"", seen);
             Assert.Contains("score  \"" + total + "\"", seen);
-            Until(p, Result + "buttonExit *");
-            Assert.Equal((score * 30 / 100).ToString("#,###,###"), Label(p, Result + "label_bonus"));
+            p.Until(Result + "buttonExit *");
+            Assert.Equal((score * 30 / 100).ToString("#,###,###"), p.Label(Result + "label_bonus"));
         }
     }
 

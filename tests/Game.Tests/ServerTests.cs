@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using lormevex;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,15 +18,10 @@ public class ServerTests
         LormevexServer.instance.onServerReqError += (c, m, code, lv) => errors.Add(c + " " + code + " " + lv);
     }
 
-    static Func<string, string> Operator(Action<JObject> edit)
-    {
-        return s => { JObject o = JObject.Parse(s); edit(o); return o.ToString(); };
-    }
-
     [Fact]
     public void LoginChainFillsGameDataFromTheServer()
     {
-        using (var p = new Play(operatorData: Operator(o =>
+        using (var p = new Play(operatorData: Play.Op(o =>
         {
             o["tip"] = "Tip of the day from the server";
             o["rules"]["startLife"] = 4; o["rules"]["startMoney"] = 4321; o["rules"]["startGold"] = 23;
@@ -115,7 +109,7 @@ public class ServerTests
     [Fact]
     public void ServerRefusalReachesOnServerReqErrorWithTheTablesLevel()
     {
-        using (var p = new Play(operatorData: Operator(o => o["rules"]["startLife"] = 0)))
+        using (var p = new Play(operatorData: Play.Op(o => o["rules"]["startLife"] = 0)))
         {
             p.ToLobby();
             Listen();

@@ -3,7 +3,6 @@
 // refusals and failures, and the guest's account mapping.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,13 +11,8 @@ public class StartTests
 {
     const string Msg = "SceneManager/messagePopup/", Lobby = "SceneLobby/lobbyManager/";
 
-    static Func<string, string> Op(Action<JObject> edit)
-    {
-        return s => { JObject o = JObject.Parse(s); edit(o); return o.ToString(); };
-    }
-
     // Operator data with nothing queued in the lobby but the first-visit message.
-    static readonly Func<string, string> Quiet = Op(o => { o["notice"] = ""; o["eventMode"] = 0; o["systemGifts"] = new JObject(); });
+    static readonly Func<string, string> Quiet = Play.Op(o => { o["notice"] = ""; o["eventMode"] = 0; o["systemGifts"] = new JObject(); });
 
     [Fact] // J1, J2
     public void LogoShowsASecondThenEveryScenesLoadsHiddenAndTheTitleBegins()
@@ -85,7 +79,7 @@ public class StartTests
     [Fact] // J6
     public void TitleShowsItsLabelAndTheServersTip()
     {
-        using (var p = new Play(operatorData: Op(o => { o["noticeMode"] = "2"; o["tip"] = "Stack them straight."; })))
+        using (var p = new Play(operatorData: Play.Op(o => { o["noticeMode"] = "2"; o["tip"] = "Stack them straight."; })))
         {
             p.Run("wait 1.5");
             Assert.Contains("label  SceneTitle/labelStatus  \"IceQpick\"", p.Screen());
@@ -101,7 +95,7 @@ public class StartTests
     [InlineData("3", true, false)]
     public void ServerCheckLogsInAsksShowsOrSendsToTheMarket(string mode, bool asks, bool logsIn)
     {
-        using (var p = new Play(operatorData: Op(o => { o["noticeMode"] = mode; o["noticeMsg"] = "Notice " + mode; })))
+        using (var p = new Play(operatorData: Play.Op(o => { o["noticeMode"] = mode; o["noticeMsg"] = "Notice " + mode; })))
         {
             p.Run("wait 3");
             Assert.Equal(asks, p.Screen().Contains("label  " + Msg + "label_message  \"Notice " + mode + "\""));
@@ -114,7 +108,7 @@ public class StartTests
     [Fact] // J8
     public void LoginReachesTheLobbyWithTheServersWalletAndTheFriendsRanking()
     {
-        using (var p = new Play(operatorData: Op(o =>
+        using (var p = new Play(operatorData: Play.Op(o =>
         {
             o["notice"] = ""; o["eventMode"] = 0; o["systemGifts"] = new JObject();
             o["rules"]["startGold"] = 7; o["rules"]["startMoney"] = 4321; o["rules"]["startLife"] = 3;
@@ -154,7 +148,7 @@ public class StartTests
     [Fact] // J9: a refusal with 170 shows its popup; OK unregisters (REMOVEDATA) and shows the login button again
     public void RestrictedAccountIsToldThenUnregisteredAndGetsTheButtonAgain()
     {
-        using (var p = new Play(operatorData: Op(o => o["restricted"] = new JArray("1001"))))
+        using (var p = new Play(operatorData: Play.Op(o => o["restricted"] = new JArray("1001"))))
         {
             p.Run("wait 4");
             Assert.Contains("label  " + Msg + "label_message  \"restricted account\"", p.Screen());
