@@ -77,10 +77,7 @@ namespace UnityEngine
         IEnumerable<Component> Live => Components.Where(c => !c.destroyed);
         public T GetComponent<T>() => Live.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => Live.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => Live.Where(type.IsInstanceOfType).ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -99,28 +96,11 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => Host.SendMessage(this, methodName, null, false);
         public void SendMessage(string methodName, object value) => Host.SendMessage(this, methodName, value, true);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => Host.SendMessage(this, methodName, value, true);
         public void SendMessage(string methodName, SendMessageOptions options) => Host.SendMessage(this, methodName, null, false);
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, false);
-        public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, true);
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => BroadcastMessage(methodName, value, true);
-        void BroadcastMessage(string m, object v, bool hasArg)
-        {
-            if (!activeInHierarchy) return;
-            Host.SendMessage(this, m, v, hasArg);
-            foreach (var c in _transform.children.ToArray()) c.gameObject.BroadcastMessage(m, v, hasArg);
-        }
 
-        // Plain names search every active object; "a/b/c" walks from an active root.
+        // Plain names (the code never passes a path) search every active object.
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                var parts = name.Trim('/').Split(new[] { '/' }, 2);
-                var root = Host.all.FirstOrDefault(g => !g.destroyed && g._transform._parent == null && g.name == parts[0] && g.activeInHierarchy);
-                var t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-            }
             return Host.all.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
         }
     }
