@@ -55,6 +55,17 @@ namespace GameServer
 
 		static int Int(Dictionary<string, string> e, string k) { return e.TryGetValue(k, out string v) && v != "" ? int.Parse(v) : 0; }
 
+		// The cubes and gold that a comma-separated list of items costs.
+		void Cost(string items, User u, out int m, out int g)
+		{
+			m = 0; g = 0;
+			foreach (string n in string.IsNullOrEmpty(items) ? new string[0] : items.Split(','))
+			{
+				Dictionary<string, string> e = Entry(Prices("item")[Item(n, u)]);
+				m += Int(e, "M"); g += Int(e, "G");
+			}
+		}
+
 		int Item(string name, User u)
 		{
 			string[] items = Prices("item");
@@ -188,12 +199,8 @@ namespace GameServer
 				case "ToS_START":
 				{
 					string items = (string)q["playItem"];
-					int m = 0, g = 0;
-					foreach (string n in string.IsNullOrEmpty(items) ? new string[0] : items.Split(','))
-					{
-						Dictionary<string, string> e = Entry(Prices("item")[Item(n, u)]);
-						m += Int(e, "M"); g += Int(e, "G");
-					}
+					int m, g;
+					Cost(items, u, out m, out g);
 					if (life < 1) throw new Refuse(720, "no hearts");
 					if (money < m) throw new Refuse(731, "not enough cubes");
 					if (gold < g) throw new Refuse(732, "not enough gold");
@@ -263,9 +270,9 @@ namespace GameServer
 				case "ToS_ACCEPTLIFE":
 				{
 					string c = (string)q["msgCode"];
-					List<string> keys = u.Mails.Keys.Where(k => k == c || k.EndsWith(":" + c)).Take(1).ToList();
-					if (keys.Count == 0) throw new Refuse(751, "no such mail");
-					foreach (string k in keys) { Credit(u, u.Mails[k].reward); u.Mails.Remove(k); }
+					string k = u.Mails.Keys.FirstOrDefault(x => x == c || x.EndsWith(":" + c));
+					if (k == null) throw new Refuse(751, "no such mail");
+					Credit(u, u.Mails[k].reward); u.Mails.Remove(k);
 					break;
 				}
 				case "ToS_LIFEMSGLIST":
@@ -286,12 +293,8 @@ namespace GameServer
 				case "ToS_BUYITEMS":
 				{
 					string items = (string)q["buyItems"];
-					int m = 0, g = 0;
-					foreach (string n in string.IsNullOrEmpty(items) ? new string[0] : items.Split(','))
-					{
-						Dictionary<string, string> e = Entry(Prices("item")[Item(n, u)]);
-						m += Int(e, "M"); g += Int(e, "G");
-					}
+					int m, g;
+					Cost(items, u, out m, out g);
 					bool ok = money >= m && gold >= g;
 					if (ok) { u.Money.Spend(m); u.Gold.Spend(g); }
 					r["result"] = ok;
