@@ -69,7 +69,8 @@ namespace Start
             {
                 GameLife life = (GameLife)c;
                 life.clipAdd = Art.Clip("lifeAdd", 0.5f, "Complete", 0.5f);
-                life.clipRemove = Art.Clip("lifeRemove", 0.5f, "PlayComplete", 0.5f, "Complete", 0.5f);
+                // GameLife.Complete (the next add or removal) runs before PlayComplete hides the heart and stops the clip.
+                life.clipRemove = Art.Clip("lifeRemove", 0.5f, "Complete", 0.45f, "PlayComplete", 0.5f);
             }
         }
 

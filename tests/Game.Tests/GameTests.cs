@@ -286,21 +286,21 @@ public class GameTests
     [Fact]
     public void J48_LivesFromFloor10AMissTakesOneTheLastEndsTheGame()
     {
-        using (Play p = Game())
+        // The HEART item: four lives, each miss shows one heart fewer.
+        using (Play p = Game(1))
         {
             StackTo(p, 9);
             Assert.DoesNotContain(G + "gameLife/lifeAnims0", p.Screen());
             StackTo(p, 10);
-            p.Run("wait 2");
-            string s = p.Screen();
-            Assert.Contains(G + "gameLife/lifeAnims2", s);
-            Assert.DoesNotContain(G + "gameLife/lifeAnims3", s);
-            Miss(p);
-            p.Run("wait 2");
-            Assert.DoesNotContain(G + "gameLife/lifeAnims2", p.Screen());
-            Assert.True(Gm.isGame);
-            Miss(p);
-            Miss(p);
+            for (int hearts = 4; hearts > 0; hearts--)
+            {
+                p.Run("wait 2");
+                string s = p.Screen();
+                Assert.Contains(G + "gameLife/lifeAnims" + (hearts - 1), s);
+                Assert.DoesNotContain(G + "gameLife/lifeAnims" + hearts, s);
+                Assert.True(Gm.isGame);
+                Miss(p);
+            }
             Assert.False(Gm.isGame);
             Assert.True(Gm.isEndGameByLife);
             Assert.DoesNotContain(Drop, p.Screen());
