@@ -35,6 +35,9 @@ namespace GameServer
 			public HashSet<string> GiftsSent = new HashSet<string>(), SystemGifts = new HashSet<string>();
 			public List<string> Invited = new List<string>();
 			public Dictionary<string, int> Events = new Dictionary<string, int>();
+			public int Notified; // how many of the operator's notify messages the user has been handed
+			public string FinishCode; // the last FINISH's sCode, and its reply
+			public Dictionary<string, object> FinishReply;
 		}
 
 		static readonly DateTime Epoch = new DateTime(2001, 1, 1); // a Monday: weeks start on Monday 00:00 UTC
@@ -155,7 +158,12 @@ namespace GameServer
 			DateTime now = Clock();
 			string id = (string)q["userId"];
 			if (cmd == "ToS_SYSTEMSTART")
+			{
+				// clientVersion is "A" + the version: a client older than the operator's lowest is told to update (no text: the client has its own).
+				if (!Version.TryParse(((string)q["clientVersion"] ?? "").TrimStart('A'), out Version v) || v < Version.Parse(S("minClientVersion")))
+					throw new Refuse(104, "");
 				return new Dictionary<string, object> { { "noticeMode", S("noticeMode") }, { "noticeMsg", S("noticeMsg") }, { "tip", S("tip") }, { "authUrl", Url + "auth" } };
+			}
 			if (cmd == "ToS_AUTH")
 			{
 				if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty((string)q["kakaoToken"])) throw new Refuse(100, "no member or ticket");
@@ -216,6 +224,8 @@ namespace GameServer
 				{
 					int score = (int?)q["playScore"] ?? 0, cubes = (int?)q["playMoney"] ?? 0;
 					string pd = (string)q["playData"];
+					// A FINISH sent again after its reply was lost gets that same reply.
+					if (u.FinishReply != null && (string)q["sCode"] == u.FinishCode) return u.FinishReply;
 					if (u.SKey == null) throw new Refuse(700, "no game started");
 					if ((string)q["sCode"] != ShaStr(u.Id, score.ToString(), cubes.ToString(), pd, Sha(u.SKey)) || score < 0 || cubes < 0)
 						throw new Refuse(600, "play data refused");
@@ -236,6 +246,7 @@ namespace GameServer
 						+ ",NEWHIGHSCORE:" + newHigh + ",NEWRECENTSCORE:" + newRecent + ",REFRESHWEEKRECORD:" + (newRecent > 0 ? "Y" : "N");
 					r["highScore"] = u.High; r["recentScore"] = u.Recent; r["lastWeekScore"] = u.LastWeek;
 					r["messageCount"] = u.Mails.Count; r["friendDatas"] = Friends(u, now); r["resetRecordMsg"] = ResetMsg(u);
+					u.FinishCode = (string)q["sCode"]; u.FinishReply = r;
 					break;
 				}
 				case "ToS_INVITEDLIST":
@@ -348,6 +359,9 @@ namespace GameServer
 			};
 			Dictionary<string, Msg> gifts = u.Gifts.Where(kv => u.GiftsSent.Add(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
 			if (gifts.Count > 0) r["updatedSystemGiftList"] = gifts;
+			// Each of the operator's notify messages goes to each user once, in the user's next reply.
+			string[] notes = op["notifyMessages"].ToObject<string[]>();
+			if (u.Notified < notes.Length) { r["updatedNotifyMsgList"] = notes.Skip(u.Notified).ToArray(); u.Notified = notes.Length; }
 			return r;
 		}
 	}

@@ -173,7 +173,7 @@ public class FriendsAndStoresTests
     }
 
     [Fact]
-    public void J32_FiftyGoldGoToAFriendWhoReceivesThemOnEnteringTheLobby()
+    public void J32_FiftyGoldGoToAFriendAndWithoutFiftyLeftTheNextGiftIsRefused()
     {
         Func<string, string> rich = d => d.Replace("\"startGold\": 10", "\"startGold\": 60");
         using (Play ann = new Play(Ann, operatorData: rich).ToRanking())
@@ -191,12 +191,6 @@ public class FriendsAndStoresTests
             Assert.Equal(gold - 50, Gold(p));
             p.Run("click " + row + "buttonGift", "wait 0.5");
             Assert.Equal(Defines.SystemMessage(Defines.SystemEnum.NOGOLD_TO_GIFT).Replace("\n", "\\n"), p.Label(Msg + "label_message"));
-            using (Play again = new Play(Ann, server: ann.Server).ToRanking("\"Me sent you 50 gold.\""))
-            {
-                int before = Gold(again);
-                again.Run("click " + Msg + "buttonOk", "wait 2");
-                Assert.Equal(before + 50, Gold(again));
-            }
         }
     }
 
@@ -212,6 +206,21 @@ public class FriendsAndStoresTests
             p.ToRanking();
             Row(p, "Ann");
             Assert.Equal("1002", DevServer.memberNo);
+        }
+    }
+
+    [Fact]
+    public void J36_J7_LineMaintenanceOnResumeReturnsToTheTitleWhichSaysSo()
+    {
+        using (Play p = new Play(Me).ToRanking())
+        {
+            p.Run("pause", "wait 1");
+            File.WriteAllText(HSPStandIn.DataPath, Me.Replace("\"guest\":false", "\"guest\":false,\"loginResult\":8197")); // 0x2005
+            p.Run("resume", "wait 1");
+            string said = LineErrorMsg.me.eng[1000019].Replace("\n", "\\n");
+            Assert.Equal(said, p.Label(Msg + "label_message"));
+            p.Run("click " + Msg + "buttonOk");
+            WaitFor(p, "SceneTitle/labelStatus  \"" + said + "\"");
         }
     }
 

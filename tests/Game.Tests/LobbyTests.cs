@@ -78,6 +78,22 @@ public class LobbyTests
     }
 
     [Fact]
+    public void J5_TheServersNotifyMessagesShowAsChainedConfirms()
+    {
+        using (var p = new Play(operatorData: Play.Op(o =>
+        {
+            o["notice"] = ""; o["eventMode"] = 0; o["systemGifts"] = new JObject();
+            o["notifyMessages"] = new JArray("Maintenance tonight.", "New boxes next week!");
+        })))
+        {
+            p.ToLobby();
+            Assert.Equal(new[] { "Friend's LINE nickname\\nmay be different\\nfrom the registered\\nlibrary-name by yourself.",
+                "Maintenance tonight.", "New boxes next week!" }, Queue(p));
+            Assert.True(Tappable(p, L + "rankPopup/buttonStart"));
+        }
+    }
+
+    [Fact]
     public void J13_NoticeShowsAndItsLinkOpensOnOk()
     {
         using (var p = new Play(operatorData: Play.Op(o => o["notice"] = "0@http://notice.example/news@Big news today")))

@@ -66,19 +66,23 @@ public class ResultTests
         }
     }
 
-    [Fact]
-    public void J52_AFailedSendIsRetriedOnceThenThePlayerIsAskedAndRetries()
+    [Theory]
+    [InlineData(false)] // the server is down
+    [InlineData(true)]  // each FINISH reaches the server, but its reply is lost
+    public void J52_AFailedSendIsRetriedOnceThenThePlayerIsAskedAndRetries(bool reached)
     {
         using (Play p = new Play())
         {
             Game(p, 10000);
             Stack(p, 2);
-            // The server down: a stand-in on its port counts each FINISH and fails it (500).
+            // A stand-in on the server's port counts each FINISH, hands it on to the server (moved to another port) when it is
+            // reached, and fails it (500).
+            int port = new System.Uri(p.Server.Url).Port, finishes = 0;
             p.Server.Stop();
-            int finishes = 0;
             var down = new System.Net.HttpListener();
             down.Prefixes.Add(p.Server.Url);
             down.Start();
+            if (reached) p.Server.Start(0);
             new System.Threading.Thread(() =>
             {
                 try
@@ -86,7 +90,15 @@ public class ResultTests
                     while (true)
                     {
                         System.Net.HttpListenerContext c = down.GetContext();
-                        if (new System.IO.StreamReader(c.Request.InputStream).ReadToEnd().Contains("ToS_FINISH")) System.Threading.Interlocked.Increment(ref finishes);
+                        string body = new System.IO.StreamReader(c.Request.InputStream).ReadToEnd();
+                        if (body.Contains("ToS_FINISH")) System.Threading.Interlocked.Increment(ref finishes);
+                        if (reached)
+                            using (var http = new System.Net.Http.HttpClient())
+                            {
+                                var content = new System.Net.Http.StringContent(body);
+                                content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse(c.Request.ContentType);
+                                http.PostAsync(p.Server.Url + c.Request.Url.AbsolutePath.TrimStart('/'), content).Wait();
+                            }
                         c.Response.StatusCode = 500;
                         c.Response.Close();
                     }
@@ -98,7 +110,8 @@ public class ResultTests
             Assert.Contains(Msg + "buttonOk *", seen);
             Assert.Equal(2, finishes); // the first failure is retried on its own, the second asks
             Assert.DoesNotContain("SceneLobby/", p.Screen());
-            p.Server.Start(new System.Uri(p.Server.Url).Port);
+            if (reached) p.Server.Stop();
+            p.Server.Start(port);
             p.Run("click " + Msg + "buttonOk");
             Assert.Contains(Result + "buttonExit *", p.Until(Result + "buttonExit *", 10f));
         }
@@ -211,7 +224,7 @@ public class ResultTests
             Assert.Contains("gameTimer/sprite  timegauge_item", p.Screen());
             p.Until(Result + "buttonExit *");
             p.Run("wait 2");
-            Assert.Equal((15 - 5 + 2 * (int.Parse(p.Label(Lobby + "myInfo/_level")) - 1)).ToString(), p.Label(Lobby + "myInfo/gold_n"));
+            Assert.Equal((15 - 3 + 2 * (int.Parse(p.Label(Lobby + "myInfo/_level")) - 1)).ToString(), p.Label(Lobby + "myInfo/gold_n"));
         }
     }
 

@@ -145,6 +145,18 @@ public class StartTests
         }
     }
 
+    [Fact] // J7, J9: a client older than the server's lowest version is refused (104) with the client's own message; OK opens the store
+    public void AnOlderClientIsToldToUpdateAndOkOpensTheStore()
+    {
+        using (var p = new Play(operatorData: Play.Op(o => o["minClientVersion"] = "1.1")))
+        {
+            p.Run("wait 3");
+            Assert.Equal(lormevex.ErrorMsgString.getErrStr(104).msg.Replace("\n", "\\n"), p.Label(Msg + "label_message"));
+            Assert.Contains("OpenURL http", p.Run("click " + Msg + "buttonOk", "wait 3"));
+            Assert.DoesNotContain(Lobby, p.Screen());
+        }
+    }
+
     [Fact] // J9: a refusal with 170 shows its popup; OK unregisters (REMOVEDATA) and shows the login button again
     public void RestrictedAccountIsToldThenUnregisteredAndGetsTheButtonAgain()
     {

@@ -29,6 +29,8 @@ public static class HSPStandIn
         public string mid = "", nickname = "", photoUrl = "";
         public bool guest;
         public int ageRequirement = -1;
+        // The result code the login answers (0 success; e.g. 0x2004-0x2006, the platform's maintenance).
+        public int loginResult;
         public List<Friend> friends = new List<Friend>();
     }
 
