@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Debug log that a release build turns off by clearing isLog.
+/// Debug log: passes the message on to Debug.Log.
 /// </summary>
 public class SDebug
 {
-	public static bool isLog = true;
-
 	public static void Log(string msg)
 	{
-		if(isLog)
-			Debug.Log(msg);
+		Debug.Log(msg);
 	}
 }

@@ -6,16 +6,11 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public sealed class AnimationEvent
     {
         public string functionName = "";
         public float time;
-        public string stringParameter = "";
-        public int intParameter;
-        public float floatParameter;
-        public Object objectReferenceParameter;
         public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
     }
 
@@ -56,28 +51,24 @@ namespace UnityEngine
         public bool isPlaying => states.Any(s => s.playing);
         public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            states.RemoveAll(s => s.name == newName);
-            states.Add(new AnimationState { owner = this, clip = clip, name = newName, wrapMode = clip.wrapMode });
-            if (this.clip == null) this.clip = clip;
-        }
-
         AnimationState DefaultState()
         {
             if (clip == null) return null;
             var s = states.FirstOrDefault(x => x.clip == clip);
-            if (s == null) { AddClip(clip, clip.name); s = states[states.Count - 1]; }
+            if (s == null)
+            {
+                states.RemoveAll(x => x.name == clip.name);
+                s = new AnimationState { owner = this, clip = clip, name = clip.name, wrapMode = clip.wrapMode };
+                states.Add(s);
+            }
             return s;
         }
-        public bool Play() => Play(PlayMode.StopSameLayer);
-        public bool Play(PlayMode mode)
+        public bool Play()
         {
             var s = DefaultState();
-            return s != null && Play(s.name, mode);
+            return s != null && Play(s.name);
         }
-        public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             var s = this[animation];
             if (s == null) { Debug.LogError("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
@@ -95,7 +86,6 @@ namespace UnityEngine
         public void Stop(string name) { var s = this[name]; if (s != null) { gen++; s.playing = false; s.time = 0; } }
         public void Rewind() { gen++; foreach (var s in states) { s.time = 0; s.firedUpTo = -1e-6f; } }
         public void Rewind(string name) { var s = this[name]; if (s != null) { gen++; s.time = 0; s.firedUpTo = -1e-6f; } }
-        public void Sample() { }
 
         internal override void OnCloned()
         {
@@ -151,20 +141,8 @@ namespace UnityEngine
                 if (c.destroyed) continue;
                 foreach (var m in Host.Methods(c.GetType(), e.functionName))
                 {
-                    var ps = m.GetParameters();
-                    object[] args = null;
-                    if (ps.Length == 1)
-                    {
-                        var t = ps[0].ParameterType;
-                        if (t == typeof(string)) args = new object[] { e.stringParameter };
-                        else if (t == typeof(int)) args = new object[] { e.intParameter };
-                        else if (t == typeof(float)) args = new object[] { e.floatParameter };
-                        else if (t == typeof(AnimationEvent)) args = new object[] { e };
-                        else if (typeof(Object).IsAssignableFrom(t)) args = new object[] { e.objectReferenceParameter };
-                        else continue;
-                    }
-                    else if (ps.Length > 1) continue;
-                    Host.Invoke(c, m, args);
+                    if (m.GetParameters().Length > 0) continue;
+                    Host.Invoke(c, m, null);
                     break;
                 }
             }

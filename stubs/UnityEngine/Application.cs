@@ -62,7 +62,7 @@ namespace UnityEngine
                         var p = line.Split('\t');
                         if (p.Length != 3) continue;
                         string k = Uri.UnescapeDataString(p[1]), v = Uri.UnescapeDataString(p[2]);
-                        cache[k] = p[0] == "i" ? int.Parse(v) : p[0] == "f" ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : (object)v;
+                        cache[k] = p[0] == "i" ? int.Parse(v) : (object)v;
                     }
                 return cache;
             }
@@ -72,8 +72,8 @@ namespace UnityEngine
             var lines = new List<string>();
             foreach (var kv in Prefs)
             {
-                string t = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
+                string t = kv.Value is int ? "i" : "s";
+                string v = kv.Value.ToString();
                 lines.Add(t + "\t" + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(v));
             }
             File.WriteAllLines(Host.PlayerPrefsPath, lines);
@@ -84,8 +84,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0);
-        public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }

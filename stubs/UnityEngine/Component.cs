@@ -13,15 +13,10 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
 
         public Animation animation => go.GetComponent<Animation>();
         public Renderer renderer => go.GetComponent<Renderer>();
         public Collider collider => go.GetComponent<Collider>();
-        public Camera camera => go.GetComponent<Camera>();
-        public AudioSource audio => go.GetComponent<AudioSource>();
-        public ParticleSystem particleSystem => go.GetComponent<ParticleSystem>();
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
@@ -48,7 +43,5 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 }

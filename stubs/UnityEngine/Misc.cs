@@ -35,8 +35,6 @@ namespace UnityEngine
         }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { Settle(); EndEmit(Host.time); playing = false; }
-        public void Clear() { tailUntil = double.NegativeInfinity; if (Emitting) emitStart = Host.time; }
-        public void Emit(int count) { if (count > 0) { lastStart = lastEnd = Host.time; tailUntil = Math.Max(tailUntil, Host.time + startLifetime); } }
         public int particleCount
         {
             get
@@ -78,7 +76,6 @@ namespace UnityEngine
         public bool isPlaying => !double.IsNaN(started) && clip != null && (loop || Host.unscaled - started < clip.length);
         public void Play() => started = Host.unscaled;
         public void Stop() => started = double.NaN;
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 

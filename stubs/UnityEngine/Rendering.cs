@@ -30,8 +30,6 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-
     public class Texture : Object
     {
         internal int w, h;
@@ -41,10 +39,7 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        public TextureFormat format { get; }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
-        public void Apply() { }
+        public Texture2D(int width, int height) { w = width; h = height; }
         // Reads only the size from a PNG or JPEG header; the pixels stay blank.
         public bool LoadImage(byte[] data)
         {
@@ -77,7 +72,6 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
-        public Bounds bounds { get; set; }
         public int vertexCount => vertices.Length;
         public int subMeshCount
         {
@@ -91,17 +85,7 @@ namespace UnityEngine
         }
         public void SetTriangles(int[] triangles, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); subMeshes[submesh] = triangles ?? new int[0]; }
         public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; subMeshes.Clear(); subMeshes.Add(new int[0]); }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            Vector3 min = vertices[0], max = vertices[0];
-            foreach (var v in vertices)
-            {
-                min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-                max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
-            }
-            bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
+        public void RecalculateBounds() { }
     }
 
     public sealed class MeshFilter : Component
@@ -113,9 +97,7 @@ namespace UnityEngine
     {
         Material[] mats = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && go.activeInHierarchy;
         public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = value == null ? new Material[0] : (Material[])value.Clone(); }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
         public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         internal override void OnCloned() => mats = (Material[])mats.Clone();
@@ -138,23 +120,12 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get
-            {
-                foreach (var c in Host.comps) if (c is Camera k && !k.destroyed && k.isActiveAndEnabled && k.go.tag == "MainCamera") return k;
-                return null;
-            }
-        }
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
-        public bool orthographic { get; set; }
         public float near { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000;
-        public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float pixelWidth => Screen.width * rect.width;
         public float pixelHeight => Screen.height * rect.height;
-        public float aspect => pixelWidth / pixelHeight;
         public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
     }
 }

@@ -32,9 +32,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -47,7 +44,6 @@ namespace UnityEngine
             var v = Quaternion.Inverse(lr) * (w - lp);
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
@@ -57,10 +53,6 @@ namespace UnityEngine
             else rotation = Quaternion.Euler(eulerAngles) * rotation;
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 t) => Translate(t, Space.Self);
-        public void Translate(Vector3 t, Space relativeTo) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);

@@ -36,9 +36,6 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
-        public float progress => isDone ? 1 : 0;
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
-        public byte[] bytes => data ?? new byte[0];
         public string text => data == null ? "" : Encoding.UTF8.GetString(data);
         public Texture2D texture
         {
@@ -51,7 +48,6 @@ namespace UnityEngine
 
         public WWW(string url) { this.url = url; Fetch(null); }
         public WWW(string url, WWWForm form) { this.url = url; Fetch(form.data); }
-        public WWW(string url, byte[] postData) { this.url = url; Fetch(postData); }
 
         void Fetch(byte[] post)
         {
@@ -70,8 +66,6 @@ namespace UnityEngine
                 using (var resp = client.Send(req))
                 {
                     data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    foreach (var h in resp.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-                    foreach (var h in resp.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                     if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
