@@ -29,7 +29,6 @@ namespace UnityEngine
 
         public Transform transform => _transform;
         public GameObject gameObject => this;
-        public string tag { get; set; } = "Untagged";
 
         public bool activeInHierarchy => activeSelfFlag && !destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }

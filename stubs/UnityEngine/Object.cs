@@ -65,7 +65,6 @@ namespace UnityEngine
             GameObject Copy(GameObject s, Transform parent)
             {
                 var d = new GameObject(s.name, s.activeSelfFlag);
-                d.tag = s.tag;
                 map[s] = d; map[s.transform] = d.transform;
                 var dt = d.transform; var st = s.transform;
                 dt.lp = st.lp; dt.lr = st.lr; dt.ls = st.ls;
