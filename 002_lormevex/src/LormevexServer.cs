@@ -1402,6 +1402,7 @@ public class LormevexServer : MonoBehaviour {
 						LineManager.log("isCheckLineTimeout :  LineManager.instance.getMyInfo");
 						LineManager.instance.getMyInfo();
 					}else{
+						isCheckLineTimeout = false;
 						ServerError("kakaoMyInfo", 10005);
 					}
 				}
@@ -1417,6 +1418,7 @@ public class LormevexServer : MonoBehaviour {
 						LineManager.log("isCheckLineTimeout :  LineManager.instance.getFriends");
 						LineManager.instance.getFriends(true, 0);
 					}else{
+						isCheckLineTimeout = false;
 						ServerError("kakaoMyInfo", 10005);
 					}
 				}

@@ -107,6 +107,7 @@ public class LormevexServerConnecter : MonoBehaviour {
 		if(Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			ServerError(reqObj.cmd, 10004);
+			nextRequest();
 			yield break;
 		}
 		
@@ -124,16 +125,16 @@ public class LormevexServerConnecter : MonoBehaviour {
 		float temTimer = 0.0f;
 		WWW www = new WWW(reqObj.url, form);
 		state = CONNECTER_STATE.BUSY;
-		// Timing uses deltaTime summed per 0.3 s wait, so the elapsed count lags real time by the
-		// frame delta, not the wait length.
+		// Each pass waits 0.3 s, so the elapsed count grows by the wait length.
 		while(www.isDone == false && www.error == null) {
 			if(temTimer >= reqObj.timeOut) {
 				break;
 			}
-			temTimer +=Time.deltaTime;
+			temTimer +=0.3f;
 			yield return new WaitForSeconds(0.3f);
 		}
 
+		try {
 		if(temTimer >= reqObj.timeOut) {
 			www.Dispose();
 			// With the default retryN of 1 this drops to 0 and reports 10001 at once; retryN 3
@@ -157,9 +158,6 @@ public class LormevexServerConnecter : MonoBehaviour {
 			if(splitIndex == -1) {
 				Debug.Log("data Err");
 				ServerError(reqObj.cmd, 10002);
-				// This path returns early, so it must reset the state and pump the queue itself.
-				state = CONNECTER_STATE.READY;
-				nextRequest();
 				yield break;
 			}
 
@@ -203,9 +201,12 @@ public class LormevexServerConnecter : MonoBehaviour {
 			}
 			
 		}
-		
+		} finally {
+		// Every way out, a thrown reply or callback too, frees the connecter for the next request.
+		www.Dispose();
 		state = CONNECTER_STATE.READY;
 		nextRequest();
+		}
 	}
 
 	/// <summary>

@@ -129,6 +129,8 @@ public class SecurityData
 		ct = des3.CreateEncryptor();
 	
 		DestinationByte = ct.TransformFinalBlock(bEncryptData, 0, bEncryptData.Length);
+		ct.Dispose();
+		des3.Clear();
 		return Convert.ToBase64String(DestinationByte);
 	}
 	
@@ -151,9 +153,8 @@ public class SecurityData
 			memStream = new MemoryStream(inputBytes, 0, inputBytes.Length);
 			
 			des3 = new TripleDESCryptoServiceProvider();
-			// Key and IV are encoded as UTF-16 here, while EncryptData uses ASCII, so the same
-			// strings give different byte arrays.
-			ct = des3.CreateDecryptor(ConvertStringToByteArray(key), ConvertStringToByteArray(iv));
+			// Key and IV are ASCII, as EncryptData reads them.
+			ct = des3.CreateDecryptor(ConvertStringToByteArrayA(key), ConvertStringToByteArrayA(iv));
 	
 			crStream = new CryptoStream(memStream, ct, CryptoStreamMode.Read);
 			strmReader = new StreamReader(crStream);

@@ -10,7 +10,7 @@ public class Sfloat
 	
 	public Sfloat(float v)
 	{
-		_value = SecurityData.Encrypt(v.ToString(),ref sum);
+		_value = SecurityData.Encrypt(v.ToString("R"),ref sum);
 	}
 	
 	public override string ToString ()
@@ -43,11 +43,13 @@ public class Sfloat
 	
 	public static bool operator ==(Sfloat s1,Sfloat s2)
 	{			
+		if((object)s1 == null || (object)s2 == null) return (object)s1 == (object)s2;
 		return (((float)s1) == ((float)s2));					
 	}
 	
 	public static bool operator !=(Sfloat s1,Sfloat s2)
 	{			
+		if((object)s1 == null || (object)s2 == null) return (object)s1 != (object)s2;
 		return (((float)s1) != ((float)s2));		
 	}
 }

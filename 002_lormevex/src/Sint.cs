@@ -41,11 +41,13 @@ public class Sint
 	
 	public static bool operator ==(Sint s1,Sint s2)
 	{			
+		if((object)s1 == null || (object)s2 == null) return (object)s1 == (object)s2;
 		return (((int)s1) == ((int)s2));		
 	}
 	
 	public static bool operator !=(Sint s1,Sint s2)
 	{			
+		if((object)s1 == null || (object)s2 == null) return (object)s1 != (object)s2;
 		return (((int)s1) != ((int)s2));		
 	}
 }

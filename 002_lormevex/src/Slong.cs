@@ -41,11 +41,13 @@ public class Slong
 	
 	public static bool operator ==(Slong s1,Slong s2)
 	{			
+		if((object)s1 == null || (object)s2 == null) return (object)s1 == (object)s2;
 		return (((long)s1) == ((long)s2));		
 	}
 	
 	public static bool operator !=(Slong s1,Slong s2)
 	{			
+		if((object)s1 == null || (object)s2 == null) return (object)s1 != (object)s2;
 		return (((long)s1) != ((long)s2));		
 	}
 }

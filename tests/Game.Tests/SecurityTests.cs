@@ -27,4 +27,11 @@ public class SecurityTests
         Assert.Equal("lAvAco+wplM=", SecurityData.EncryptData("", "YOUR_ENCRYPTION_KEY_HERE", "PWIV409f"));
         Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", SecurityData.SHAstring("abc"));
     }
+
+    [Fact]
+    public void DecryptDataReadsBackWhatEncryptDataWrote()
+    {
+        string sealedText = SecurityData.EncryptData("12345@_@0", "YOUR_ENCRYPTION_KEY_HERE", "PWIV409f");
+        Assert.Equal("12345@_@0", SecurityData.DecryptData(sealedText, "YOUR_ENCRYPTION_KEY_HERE", "PWIV409f"));
+    }
 }
