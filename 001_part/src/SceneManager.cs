@@ -82,7 +82,7 @@ public class SceneManager : MonoBehaviour {
 
  		float translateX = 0.0f * cX;
 		float translateY = -0.0f * cY;
-		float translateZ = -(2.0f * top*near) / (top - near);
+		float translateZ = -(top + near) / (top - near);
 
 		Matrix4x4 tempMat = new Matrix4x4();
 		tempMat[0,0] = scaleX;

@@ -72,8 +72,6 @@ public class UISpriteAnimationCustom : MonoBehaviour
 				mDelta = (rate > 0f) ? mDelta - rate : 0f;
 
 				
-				// Index 0 is skipped after wrapping, because the increment below sets it to 1, so
-				// the first sprite shows only after Rewind.
 				if(mIndex >= mSpriteNames.Count - 1) {
 					mIndex = 0;
 					// Stop runs before OnComplete, so the callback sees isPlay false on
@@ -88,8 +86,10 @@ public class UISpriteAnimationCustom : MonoBehaviour
 						}
 					}
 				}
-
-				++mIndex;
+				else
+				{
+					++mIndex;
+				}
 				mSprite.spriteName = mSpriteNames[mIndex];
 			}
 		}

@@ -213,14 +213,14 @@ public class c_tk2dAnimatedSpriteBatcher : MonoBehaviour, tk2dRuntime.ISpriteCol
     /// </summary>
     public void addBatchedList(Custom_BatchedAnimateSprite bs)
     {
-        // When batchedSprites holds more entries than batchList, its contents are appended first,
-        // so sprites added through addAnimatedSprite are carried over. Duplicates are not
-        // filtered.
+        // When batchedSprites holds more entries than batchList, those not yet listed are appended
+        // first, so sprites added through addAnimatedSprite are carried over.
         if (batchList == null || (batchedSprites != null && batchedSprites.Length > batchList.Count))
         {
             foreach (Custom_BatchedAnimateSprite bas in  batchedSprites)
             {
-                batchList.Add(bas);
+                if (!batchList.Contains(bas))
+                    batchList.Add(bas);
             }
         }
         batchList.Add(bs);
@@ -465,7 +465,7 @@ public class c_tk2dAnimatedSpriteBatcher : MonoBehaviour, tk2dRuntime.ISpriteCol
             if (sprite.useOutline)
             {
                 currentRenderMaterial = null;
-                outLineMaterialData.TryGetValue(lastMaterial, out currentRenderMaterial);
+                outLineMaterialData.TryGetValue(spriteDef.material, out currentRenderMaterial);
                 if (currentRenderMaterial != lastRenderMaterial)
                 {
                     if (indice.List.Count > 0)
@@ -486,9 +486,10 @@ public class c_tk2dAnimatedSpriteBatcher : MonoBehaviour, tk2dRuntime.ISpriteCol
                     }
                     for (int j = 0; j < spriteDef.positions.Length; ++j)
                     {
-                        Vector3 vector = new Vector3((spriteDef.positions[j].x + outlineArray[k].x) * sprite.localScale.x * (_scale.x), (spriteDef.positions[j].y + outlineArray[k].y) * sprite.localScale.y * (_scale.y), (spriteDef.positions[j].z + outlineArray[k].z) * sprite.localScale.z * (_scale.z));
+                        Vector3 vector = new Vector3((spriteDef.positions[j].x + outlineArray[k].x) * sprite.localScale.x, (spriteDef.positions[j].y + outlineArray[k].y) * sprite.localScale.y, (spriteDef.positions[j].z + outlineArray[k].z) * sprite.localScale.z);
                         vector = sprite.rotation * vector;
                         vector += sprite.position;
+                        vector = new Vector3(vector.x * (_scale.x), vector.y * (_scale.y), vector.z * (_scale.z));
                         vertices[offset + j] = vector;
 
                         uvs[offset + j] = spriteDef.uvs[j];

@@ -117,6 +117,11 @@ public class GameTests
     {
         using (Play p = Game())
         {
+            // The idle angel's loop comes back to its first frame after its last.
+            UISprite body = Gm.angel.animBody.GetComponent<UISprite>();
+            string frames = "";
+            for (int i = 0; i < 40; i++) { p.Run("wait 0.1"); frames += body.spriteName.Substring(body.spriteName.Length - 1); }
+            Assert.Contains("31", frames);
             Stack(p, 1);
             p.Run("wait 0.5");
             float x = Gm.angel.transform.position.x;
