@@ -285,6 +285,7 @@ public class Box : MonoBehaviour
                 return Box.Type.COMBO;
             case "box_20":
             case "box_21":
+            case "box_22":
                 return Box.Type.SPACE;
             case "box_fever":
                 return Box.Type.FEVER;

@@ -558,7 +558,7 @@ public class Defines
 			case SystemEnum.SENDHEART:
 				return "'{0}'様に\n[FF0000]ハート[-]と共にLINEメッセージを\n送りますか?";
 			case SystemEnum.SENDHEART_NOSNS:
-				return "'{0}'様に\n[FF0000]ハート[-]를\n送りますか?";
+				return "'{0}'様に\n[FF0000]ハート[-]を\n送りますか?";
 			case SystemEnum.NOTIFYERROR:
 				return "予想外の問題で\nゲームを終了します";
 			case SystemEnum.PREMIUM_SENDHEART:

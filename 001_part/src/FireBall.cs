@@ -29,6 +29,7 @@ public class FireBall : MonoBehaviour
 
     public void Play(Vector3 start)
     {
+        _isPlay = true;
         path_start.x = start.x;
         // Starts 50 units below the given point at z -100.
         path_start.y = start.y - 50f;

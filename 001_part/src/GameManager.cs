@@ -519,16 +519,16 @@ public class GameManager : MonoBehaviour {
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("HINT")) Defines.BeforeMark = int.Parse(lormevex.GAME_DATA.gameOptions["HINT"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("BZS")) Defines.BoxSuccessZoneStart = int.Parse(lormevex.GAME_DATA.gameOptions["BZS"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("BZE")) Defines.BoxSuccessZoneEnd = int.Parse(lormevex.GAME_DATA.gameOptions["BZE"]);
-        if (lormevex.GAME_DATA.gameOptions.ContainsKey("BZA")) Defines.BoxSuccessZoneAdd = float.Parse(lormevex.GAME_DATA.gameOptions["BZA"]);
+        if (lormevex.GAME_DATA.gameOptions.ContainsKey("BZA")) Defines.BoxSuccessZoneAdd = float.Parse(lormevex.GAME_DATA.gameOptions["BZA"], System.Globalization.CultureInfo.InvariantCulture);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("BGZ")) Defines.BoxGoodZone = int.Parse(lormevex.GAME_DATA.gameOptions["BGZ"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("BSC")) Defines.BoxSeedCount = int.Parse(lormevex.GAME_DATA.gameOptions["BSC"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("BSCI")) Defines.BoxSeedCountItem = int.Parse(lormevex.GAME_DATA.gameOptions["BSCI"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("DD")) Defines.DoubleSet = int.Parse(lormevex.GAME_DATA.gameOptions["DD"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("SS")) Defines.StarSet = int.Parse(lormevex.GAME_DATA.gameOptions["SS"]);
         if (lormevex.GAME_DATA.gameOptions.ContainsKey("MS")) Defines.MagnetSet = int.Parse(lormevex.GAME_DATA.gameOptions["MS"]);
-        if (lormevex.GAME_DATA.gameOptions.ContainsKey("TB")) Defines.TimeBonus = float.Parse(lormevex.GAME_DATA.gameOptions["TB"]);
-        if (lormevex.GAME_DATA.gameOptions.ContainsKey("ASS")) Defines.AngelSpeedStart = float.Parse(lormevex.GAME_DATA.gameOptions["ASS"]);
-        if (lormevex.GAME_DATA.gameOptions.ContainsKey("ASA")) Defines.AngelSpeedAdd = float.Parse(lormevex.GAME_DATA.gameOptions["ASA"]);       
+        if (lormevex.GAME_DATA.gameOptions.ContainsKey("TB")) Defines.TimeBonus = float.Parse(lormevex.GAME_DATA.gameOptions["TB"], System.Globalization.CultureInfo.InvariantCulture);
+        if (lormevex.GAME_DATA.gameOptions.ContainsKey("ASS")) Defines.AngelSpeedStart = float.Parse(lormevex.GAME_DATA.gameOptions["ASS"], System.Globalization.CultureInfo.InvariantCulture);
+        if (lormevex.GAME_DATA.gameOptions.ContainsKey("ASA")) Defines.AngelSpeedAdd = float.Parse(lormevex.GAME_DATA.gameOptions["ASA"], System.Globalization.CultureInfo.InvariantCulture);       
     }
 
     void StartTutorial() {
@@ -938,7 +938,7 @@ public class GameManager : MonoBehaviour {
         }
 				 // COMBOBONUS counts only the part added by the COMBO item, using the base 50 per
 				 // combo.
-				 if(itemList.Contains(ItemPopup.ItemType.COMBO) || itemList.Contains(ItemPopup.ItemType.COMBO_SALE)){
+				 if(combo.GetCombo() > 1 && (itemList.Contains(ItemPopup.ItemType.COMBO) || itemList.Contains(ItemPopup.ItemType.COMBO_SALE))){
 				 	lormevex.PlayResult.COMBOBONUS += ( 50 * comboCalcCount);
 				 }
 
@@ -1455,14 +1455,15 @@ public class GameManager : MonoBehaviour {
         int upFloor = (int)((float)totalscore * 0.0001f);
         addfloor = upFloor - floor;
         if ((int) addfloor > 0) {
-			// bonustStep is set to 2 before the check below, so this branch goes straight to
-			// AddBonusBox and the levelBonus animation is not replayed.
-			bonustStep = 2;
+			// Without combo bonus floors the levelBonus animation plays first; after them this goes
+			// straight to AddBonusBox and the animation is not replayed.
             if (bonustStep == 0) {
+				bonustStep = 2;
                 levelBonus.Play();
                 SoundPlay(SoundList.LASTBONUS);
             }
             else {
+				bonustStep = 2;
                 AddBonusBox();
             }
         }

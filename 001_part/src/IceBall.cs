@@ -130,12 +130,12 @@ public class IceBall : MonoBehaviour {
 			if (GameManager.Instance.isPause) {
 				if (!isPause) {
 					isPause = true;
-					HOTween.Pause(gameObject);
+					HOTween.Pause(transform);
 				}
 			} else {
 				if (isPause) {
 					isPause = false;
-					HOTween.Play(gameObject);
+					HOTween.Play(transform);
 				}
 			}
 		}

@@ -105,6 +105,7 @@ public class TalkBox : MonoBehaviour
 	{
 		_turn = num;
 		_step = 0;
+		textcount = 0;
 		label.text = string.Empty;
 		
 		switch(Defines.Langauge)

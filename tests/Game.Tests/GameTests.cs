@@ -89,6 +89,24 @@ public class GameTests
     }
 
     [Fact]
+    public void J39_TheServersFractionalOptionsReadTheSameOnADeviceWhoseDecimalSeparatorIsAComma()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+        try
+        {
+            using (Play p = ServerGame(o => { o["gameOptions"]["ASS"] = "0.02"; }))
+            {
+                p.Until(Drop + " *", 10f);
+                Assert.Equal(0.02f, (float)Defines.AngelSpeedStart);
+                Stack(p, 1);
+                Assert.Equal("1", p.Label(G + "floorDisplay/display"));
+            }
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
     public void J40_ANewPlayersFirstGameIsTheTutorialWhoseEndStartsTheTimer()
     {
         using (Play p = new Play())
