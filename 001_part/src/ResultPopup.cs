@@ -52,8 +52,9 @@ public class ResultPopup : MonoBehaviour, IPopup
             VectorUtil.localZero(transform);
         }else{
 			VectorUtil.localx(gameObject.transform, 1000f);
-			// Stops the looping title blink; without this the infinite tween keeps running after
-			// the popup is hidden.
+			// Stops the looping title blink, and one still pending; without this the infinite tween
+			// keeps running after the popup is hidden.
+			CancelInvoke("SetTitleTwinkle");
 			HOTween.Kill(title_name);
         }
     }

@@ -42,11 +42,12 @@ public class TalkBox : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Resets every counter and the loaded lines but does not hide the box; an Invoke of View_step
-	/// that is already pending still runs afterwards.
+	/// Resets every counter and the loaded lines, and drops a pending View_step, but does not hide
+	/// the box.
 	/// </summary>
 	public void Initialize()
 	{
+		CancelInvoke("View_step");
 		_turn = 0;
 		_step = 0;
 		

@@ -43,5 +43,6 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 }
