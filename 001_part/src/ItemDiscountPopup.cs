@@ -195,6 +195,12 @@ public class ItemDiscountPopup : MonoBehaviour, IPopup
 
 		item6Selected.enabled = false;
 
+		if( equipdata.Count == 4 ){
+			AddSpecialItem( equipdata[3] );
+		}
+		for( int i = 0; i < equipdata.Count; i++ ){
+			RemoveItem( equipdata[i] );
+		}
 		equipdata.Clear();
 		equipdata.Add( ItemPopup.ItemType.NOT );
 		equipdata.Add( ItemPopup.ItemType.NOT );
@@ -280,7 +286,7 @@ public class ItemDiscountPopup : MonoBehaviour, IPopup
 			}
 			if( index == -1 ){
 				equipdata[num] = type;
-				equipItems[num].button.collider.enabled = false;
+				equipItems[num].button.collider.enabled = true;
 				equipItems[num].icon.enabled = true;
 				equipItems[num].icon.spriteName = "item_0"+(int)type;
 				ListItems[(int)type-1].icon.spriteName = "item_0"+(int)type+"G";

@@ -598,8 +598,8 @@ public class LobbyManager : MonoBehaviour
     /// </summary>
     void OnItemDiscountOk()
     {
-        int money = isItemDiscount ? itemDiscountPopup.GetEquipPriceMoney() : itemPopup.GetEquipPriceMoney();
-        int gold = isItemDiscount ? itemDiscountPopup.GetEquipPriceGold() : itemPopup.GetEquipPriceGold();
+        int money = itemDiscountPopup.GetEquipPriceMoney();
+        int gold = itemDiscountPopup.GetEquipPriceGold();
         // Money is checked before gold. When both are short, only the money store is offered.
         if (GAME_DATA.money - money < 0)
         {
@@ -643,10 +643,11 @@ public class LobbyManager : MonoBehaviour
 
     void ChnageMoneyUI_Item()
     {
-        // Previews the balance left after paying for the equipped items. For example, gold 500
-        // with items costing 120 shows 380.
-        myInfo.SetMoneyAnimation(GAME_DATA.money - itemPopup.GetEquipPriceMoney());
-        myInfo.SetGoldAnimation(GAME_DATA.gold - itemPopup.GetEquipPriceGold());
+        // Previews the balance left after paying for the equipped items, at the sale prices in the
+        // discount offer. For example, gold 500 with items costing 120 shows 380.
+        bool sale = currentPopup == Defines.LOBBY_POPUP.ITEM_DISCOUNT;
+        myInfo.SetMoneyAnimation(GAME_DATA.money - (sale ? itemDiscountPopup.GetEquipPriceMoney() : itemPopup.GetEquipPriceMoney()));
+        myInfo.SetGoldAnimation(GAME_DATA.gold - (sale ? itemDiscountPopup.GetEquipPriceGold() : itemPopup.GetEquipPriceGold()));
     }
 
     void SetMyInfo()
@@ -1236,6 +1237,7 @@ public class LobbyManager : MonoBehaviour
                 if (GAME_DATA.messageList[i].orgMsg == msg)
                 {
                     GAME_DATA.messageList.Remove(GAME_DATA.messageList[i]);
+                    i--;
                 }
             }
         }

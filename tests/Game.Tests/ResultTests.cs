@@ -200,11 +200,20 @@ public class ResultTests
         }
         using (Play p = LostByLives(new Play()))
         {
+            // A tap on the filled slot takes the item out of the offer.
+            p.Run("click " + Lobby + "itemDiscountPopup/equipItems0/button", "wait 0.5");
+            Assert.DoesNotContain(Lobby + "itemDiscountPopup/equipItems0/icon", p.Screen());
             p.Run("click " + Lobby + "itemDiscountPopup/buttonClose", "wait 1");
             string s = p.Screen();
             Assert.Contains(Lobby + "itemPopup/buttonStart *", s);
             Assert.Contains(Lobby + "itemPopup/ListItems0/button *", s);
             Assert.Equal(Defines.ListItems[6].Replace("\n", "\\n"), p.Label(Lobby + "itemPopup/label"));
+        }
+        // Cubes left for the sale price (150) but not the full one (300) still take the offer.
+        using (Play p = LostByLives(new Play(operatorData: Play.Op(o => { o["rules"]["startMoney"] = 500; o["rules"]["levelUpMoney"] = 0; }))))
+        {
+            p.Run("click " + Lobby + "itemDiscountPopup/buttonStart", "wait 1");
+            Assert.Contains(Lobby + "itemPopup/buttonStart *", p.Screen());
         }
     }
 
