@@ -136,11 +136,14 @@ public class EventPopup : MonoBehaviour, IPopup
 	void SetType( PopupType type ){
 		switch( type ){
 		case PopupType.YesOrNo:
+			buttonYes.active = true;
+			buttonNo.active = true;
 			buttonOk.active = false;
 			break;
 		case PopupType.Confirm:
 			buttonYes.active = false;
 			buttonNo.active = false;
+			buttonOk.active = true;
 			break;
 		case PopupType.Message:
 			buttonYes.active = false;

@@ -62,9 +62,9 @@ public class FaceDownLoadTexture : MonoBehaviour {
 	
 	public void ready(){
 		
-		if (ut.material != null) {
-			// Destroys the texture of the current material, which may be a texture still held in
-			// PhotoPool.
+		// Only the picture this face downloaded itself is destroyed; one taken from PhotoPool is
+		// shared with other faces.
+		if (ut.material != null && ut.material.mainTexture == mTex) {
 			DestroyImmediate (ut.material.mainTexture);
 		}
 		
@@ -143,11 +143,14 @@ public class FaceDownLoadTexture : MonoBehaviour {
 	
 	
 	public static bool isStackDownload = false;
+	bool isDownloading = false;
 
 	public void stackDownload(){				
-		// Some URLs containing "404" are skipped without calling nextDown, so the queue only moves
-		// on when another download finishes or a new entry is added.
-		if(url.IndexOf("404") != -1 && url.IndexOf("r=") == -1) return;
+		// Some URLs containing "404" are skipped; the queue moves on to the next entry.
+		if(url.IndexOf("404") != -1 && url.IndexOf("r=") == -1) {
+			nextDown();
+			return;
+		}
 		
 		if(PhotoPool.instance.getTexture (url) != null) {
 			if(mMat == null) {
@@ -175,13 +178,17 @@ public class FaceDownLoadTexture : MonoBehaviour {
 	
 	public IEnumerator _doDownLoad() {
 		isStackDownload = true;
+		isDownloading = true;
+		string downloadUrl = url;
 		WWW www = new WWW(url);
 		
 		yield return www;
+		isDownloading = false;
 		
-		// A changed URL, for example after a redirect, is sent through addStack again, so it is
-		// queued again rather than accepted as is.
-		if( www.url != url ){
+		// A URL given to this face while the download ran is sent through addStack, so it is
+		// queued rather than shown with the old picture; a redirect of the same URL is accepted.
+		if( downloadUrl != url ){
+			www.Dispose();
 			isStackDownload = false;
 			addStack();
 			yield break;
@@ -221,8 +228,9 @@ public class FaceDownLoadTexture : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// mTex is also stored in PhotoPool, so destroying it here leaves a destroyed texture in the
-	/// pool.
+	/// mTex is this face's own copy: PhotoPool keeps another texture, since each read of
+	/// www.texture makes a new one. A download stopped by the destroy frees the queue for the
+	/// next face.
 	/// </summary>
 	void OnDestroy(){
 		if(mMat != null) {
@@ -231,6 +239,11 @@ public class FaceDownLoadTexture : MonoBehaviour {
 		
 		if(mTex != null ) {
 			DestroyImmediate(mTex);
+		}
+
+		if(isDownloading) {
+			isStackDownload = false;
+			nextDown();
 		}
 	}
 }

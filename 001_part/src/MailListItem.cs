@@ -21,6 +21,7 @@ public class MailListItem : MonoBehaviour
 	/// </summary>
 	public void SetUserData( string orgmsg, string msg, string name, string photourl ){
 		Initialize();
+		this.buttonGetMail.GetComponent<BoxCollider>().enabled = true;
 		this.orgMsg = orgmsg;
 
 		string command = orgMsg.Split( ':' )[0];
@@ -64,7 +65,7 @@ public class MailListItem : MonoBehaviour
 	void ClickButton( GameObject go ){
 		if( go == buttonGetMail ){
 			// The collider is switched off before the callback so a second tap cannot claim the
-			// same mail twice; nothing here turns it back on.
+			// same mail twice; SetUserData turns it back on for the next mail.
 			this.buttonGetMail.GetComponent<BoxCollider>().enabled = false;
 			if( ClickFunction != null ){
 				ClickFunction( orgMsg );

@@ -2,8 +2,8 @@ using Holoville.HOTween;
 using UnityEngine;
 
 /// <summary>
-/// Modal message box that pauses the game while open and, on close, shows the next queued notice
-/// before hiding itself.
+/// Modal message box that pauses the game while open and, on close, hides itself and shows the
+/// next queued notice.
 /// </summary>
 public class MessagePopup : MonoBehaviour
 {
@@ -63,29 +63,33 @@ public class MessagePopup : MonoBehaviour
 
     /// <summary>
     /// Closes first so that a callback which opens another popup is not undone by this close
-    /// afterwards.
+    /// afterwards; the callbacks are kept beforehand, since a queued notice opened by the close
+    /// clears them.
     /// </summary>
     private void ClickButton(GameObject go){
+        YesDelegate yesFunction = YesFunction;
+        NoDelegate noFunction = NoFunction;
+        CloseDelegate closeFunction = CloseFunction;
 
 		ClosePopup();
 
         if(go == buttonYes){
-            if (YesFunction != null){
-                YesFunction();
+            if (yesFunction != null){
+                yesFunction();
 			}
 
         }else if(go == buttonNo){
-            if (NoFunction != null){
-                NoFunction();
+            if (noFunction != null){
+                noFunction();
 			}
 
         }else if(go == buttonOk){
-            if (YesFunction != null){
-                YesFunction();
+            if (yesFunction != null){
+                yesFunction();
 			}
 		}else if(go == buttonClose){
-            if (CloseFunction != null) {
-                CloseFunction();
+            if (closeFunction != null) {
+                closeFunction();
             }            
         }
     }
@@ -176,11 +180,11 @@ public class MessagePopup : MonoBehaviour
 		// resume game
 		Time.timeScale = 1f;
 
+		gameObject.SetActiveRecursively(false);
+
 		// notify popup check
 		if (lormevex.GAME_DATA.notifyMsgList.Count > 0) {
 			ViewNotifyMsg ();
-		} else {
-			gameObject.SetActiveRecursively(false);
 		}
 	}
 

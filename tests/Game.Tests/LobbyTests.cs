@@ -91,6 +91,30 @@ public class LobbyTests
                 "Maintenance tonight.", "New boxes next week!" }, Queue(p));
             Assert.True(Tappable(p, L + "rankPopup/buttonStart"));
         }
+        // Closed while the start-up queue still runs, the popup hides; the notices wait for its end.
+        using (var p = new Play(operatorData: Play.Op(o =>
+        {
+            o["eventMode"] = 0; o["systemGifts"] = new JObject();
+            o["notifyMessages"] = new JArray("Maintenance tonight.", "New boxes next week!");
+        })))
+        {
+            p.ToLobby();
+            Assert.Equal(new[] { "Friend's LINE nickname\\nmay be different\\nfrom the registered\\nlibrary-name by yourself.",
+                "Welcome! Send hearts to your friends and climb this week's ranking.", "Maintenance tonight.", "New boxes next week!" }, Queue(p));
+        }
+        // The OK that opens a waiting notice still takes the gift.
+        using (var p = new Play(operatorData: Play.Op(o =>
+        {
+            o["notice"] = ""; o["eventMode"] = 0;
+            o["notifyMessages"] = new JArray("Maintenance tonight.");
+        })))
+        {
+            p.ToLobby();
+            Assert.Contains("Welcome! Here are 5 gold.", Queue(p, L + "rankPopup/buttonStart"));
+            Assert.Equal("Maintenance tonight.", p.Label(Msg + "label_message"));
+            p.Run("click " + Msg + "buttonOk", "wait 2");
+            Assert.Equal("15", p.Label(L + "myInfo/gold_n"));
+        }
     }
 
     [Fact]
@@ -210,6 +234,17 @@ public class LobbyTests
             Assert.True(Tappable(p, g + "4/buttonAddFriend"));
             // The server's clock stands two and a half hours before the weekly reset (Monday 00:00 UTC).
             Assert.Matches(@"^02H +(29|30)M +\d\dS$", p.Label(L + "rankPopup/remainTime"));
+        }
+        // Friends' photos load one after another past a skipped "404" address.
+        using (var p = new Play(Friends))
+        {
+            Func<string, string, string, string> photo = (json, name, file) =>
+                json.Replace("\"name\":\"" + name + "\",\"photoUrl\":\"\"", "\"name\":\"" + name + "\",\"photoUrl\":\"" + p.Server.Url + "image/" + file + "\"");
+            p.SetAccount(photo(photo(photo(Friends, "Ann", "ann.png"), "Ren", "404.png"), "Kai", "kai.png"));
+            p.ToRanking();
+            string g = L + "rankPopup/rankGrid/grid/";
+            Assert.Equal("Kai", p.Label(g + "2/label_nickname"));
+            Assert.Contains("texture " + g + "2/photo  600x300", p.Screen());
         }
     }
 
