@@ -136,7 +136,6 @@ public class LormevexServerConnecter : MonoBehaviour {
 
 		try {
 		if(temTimer >= reqObj.timeOut) {
-			www.Dispose();
 			// With the default retryN of 1 this drops to 0 and reports 10001 at once; retryN 3
 			// gives one re-send before the error.
 			reqObj.retryN--;
